@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public class UIMessage : MonoBehaviour {
     public CanvasGroup canvas;
     public Text txtMessage;
+    public const float SHOW_TIME = 3f;
 
     public static UIMessage Instance { get; private set; }
 

@@ -1,0 +1,23 @@
+/// <summary>
+/// 실제 여자 능력
+/// </summary>
+public static class RealGirl
+{
+	/// <summary>
+	/// 각 값은 그 규칙이 효과(EffectX)를 쓰는 실제 여자 인덱스 ("Real" 시트 행 - 2)
+	/// </summary>
+	public enum Ability
+	{
+		Attack = 0,
+		KissAttack = 1,
+		SkillCooltime0 = 2, SkillCooltime1, SkillCooltime2, SkillCooltime3, SkillCooltime4,
+		SkillDuration0 = 7, SkillDuration1, SkillDuration2, SkillDuration3, SkillDuration4,
+		Reward = 12,
+		BossReward = 13,
+		Bonus = 14,
+		SkillPrice = 15,
+		ItemPrice = 16,
+		SkillDamage = 17,
+		GirlHp = 18,
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// 효과음 재생. 오디오 장치가 없으므로 마지막 재생한 클립 이름을 기록
+/// </summary>
+public class SoundManager : MonoBehaviour
+{
+	public static SoundManager Instance { get; private set; }
+
+	/// <summary>
+	/// 마지막 재생한 클립 이름
+	/// </summary>
+	public string LastPlayed { get; private set; }
+
+	private void Awake() {
+		SoundManager.Instance = this;
+	}
+
+	public void Play(string name) {
+		this.LastPlayed = name;
+	}
+
+	/// <summary>
+	/// from ~ to (포함) 중 임의 번호의 클립 재생. 예) "laugh{0:00}", 10, 12
+	/// </summary>
+	public void Play(string format, int from, int to) {
+		this.Play(string.Format(format, Random.Range(from, to + 1)));
+	}
+}
