@@ -53,7 +53,8 @@ public static class GameScene
 		notice.txtNotice = Txt(notice, "txtNotice");
 		BossEffect boss = Add<BossEffect>(canvas, "BossEffect");
 		boss.imgEffect = Imgs(boss.gameObject, "imgEffect", 4, false);
-		boss.txt = Txt(boss, "txt", false);
+		boss.txt = Label(boss, "txt", "BOSS");
+		boss.txt.gameObject.SetActive(false);
 
 		EngineHost.EndLoad();
 	}

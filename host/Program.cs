@@ -22,14 +22,11 @@ public static class Program
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			string[] a = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
-			if (a.Length == 0)
-				continue;
-			if (a[0] == "quit")
+			if (line.Trim() == "quit")
 				break;
 			try
 			{
-				Run(a);
+				Execute(line);
 			}
 			catch (Exception e)
 			{
@@ -38,8 +35,12 @@ public static class Program
 		}
 	}
 
-	static void Run(string[] a)
+	/// <summary>Plays one typed command (tests type theirs through here too).</summary>
+	public static void Execute(string line)
 	{
+		string[] a = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0)
+			return;
 		KeyCode key;
 		float seconds;
 		if (a[0] == "tap")

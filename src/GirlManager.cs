@@ -345,7 +345,7 @@ public class GirlManager : MonoBehaviour
 		if (index == 0) {
 			for (int i = 0; i < 12; i++) {
 				if (AppData.RealLevel[20 + i] == 1) {
-					effect += this.GetRealGirl(20 + i).EffectX;
+					effect += this.GetRealGirl(20 + i).EffectX * 0.01f;
 				}
 			}	
 		}

@@ -19,40 +19,49 @@ public abstract class ListPanel<T> : BasePanel where T : UIListItem
 		template.gameObject.SetActive(false);
 	}
 
-	public virtual void Create()
-	{
-		Create(NumberOfCells());
-	}
-
 	/// <summary>
-	/// Keeps count cells, adding or removing copies, and updates each.
+	/// Makes count cells ready, then lays the list out through Create().
 	/// </summary>
 	public void Create(int count)
 	{
-		while (cells.Count < count)
-			cells.Add(Instantiate(template, template.transform.parent));
+		AddCells(count);
+		Create();
+	}
 
-		while (cells.Count > count)
-		{
-			cells[count].gameObject.SetActive(false);
-			Destroy(cells[count].gameObject);
-			cells.RemoveAt(count);
-		}
+	/// <summary>
+	/// Shows and updates NumberOfCells() cells; the cells after them are hidden.
+	/// </summary>
+	public virtual void Create()
+	{
+		int count = NumberOfCells();
+		AddCells(count);
 
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < cells.Count; i++)
 		{
-			cells[i].gameObject.SetActive(true);
-			UpdateCell(i);
+			cells[i].gameObject.SetActive(i < count);
+			if (i < count)
+				UpdateCell(i);
 		}
 	}
 
 	public void ClearAllCells()
 	{
-		Create(0);
+		foreach (T cell in cells)
+		{
+			cell.gameObject.SetActive(false);
+			Destroy(cell.gameObject);
+		}
+		cells.Clear();
 	}
 
 	public virtual void UpdateCell(int index)
 	{
 		cells[index].UpdateData(index);
+	}
+
+	private void AddCells(int count)
+	{
+		while (cells.Count < count)
+			cells.Add(Instantiate(template, template.transform.parent));
 	}
 }

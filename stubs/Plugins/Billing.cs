@@ -4,17 +4,14 @@ using System.Globalization;
 
 public class BillingManager : UnityEngine.MonoBehaviour
 {
-	const string BIKINI = "thekingoflove_bikini";
-
-	/// <summary>Prices in won of the product ids the game sells; a single girl's bikini is BIKINI + two digits.</summary>
+	/// <summary>Prices in won by product, keyed by the id past its store prefix (the part before the first '_').</summary>
 	static readonly Dictionary<string, int> PRICES = new Dictionary<string, int>
 	{
-		{ "thekingoflove_coin_200", 1900 }, { "thekingoflove_coin_550", 4900 }, { "thekingoflove_coin_1320", 9900 },
-		{ "thekingoflove_coin_3450", 24900 }, { "thekingoflove_coin_7200", 49900 }, { "thekingoflove_coin_15600", 99000 },
-		{ "thekingoflove_gem_199", 19900 }, { "thekingoflove_gem_999", 99000 }, { BIKINI, 19900 },
-		{ "thekingoflove_coin_999", 9900 }, { "thekingoflove_coin_1999", 19900 }, { "thekingoflove_coin_2640", 9900 },
-		{ "thekingoflove_bikini_gem_99", 19900 }
+		{ "coin_200", 1900 }, { "coin_550", 4900 }, { "coin_1320", 9900 }, { "coin_3450", 24900 }, { "coin_7200", 49900 },
+		{ "coin_15600", 99000 }, { "gem_199", 19900 }, { "gem_999", 99000 }, { "bikini", 19900 }, { "coin_999", 9900 },
+		{ "coin_1999", 19900 }, { "coin_2640", 9900 }, { "bikini_gem_99", 19900 }
 	};
+	/// <summary>One girl's outfit: "bikini" and her two-digit number.</summary>
 	const int BIKINI_SINGLE_PRICE = 2900;
 
 	public delegate void PurchasedHandler(string id);
@@ -28,7 +25,8 @@ public class BillingManager : UnityEngine.MonoBehaviour
 	public string Price(string id)
 	{
 		int price;
-		if (!PRICES.TryGetValue(id, out price) && id.StartsWith(BIKINI) && id.Length == BIKINI.Length + 2 && char.IsDigit(id[BIKINI.Length]) && char.IsDigit(id[BIKINI.Length + 1]))
+		string product = id.Substring(id.IndexOf('_') + 1);
+		if (!PRICES.TryGetValue(product, out price) && product.Length == 8 && product.StartsWith("bikini") && char.IsDigit(product[6]) && char.IsDigit(product[7]))
 		{
 			price = BIKINI_SINGLE_PRICE;
 		}

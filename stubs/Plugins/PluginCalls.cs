@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class PluginCalls
 {
-	/// <summary>Every call made to a stand-in, oldest first, e.g. "BillingManager.Purchase(thekingoflove_gem_199)".</summary>
+	/// <summary>Every call made to a stand-in, oldest first, e.g. "OneSignal.SendTag(level, 5)".</summary>
 	public static readonly List<string> Log = new List<string>();
 
 	public static void Record(string call)
