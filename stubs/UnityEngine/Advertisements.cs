@@ -22,7 +22,10 @@ namespace UnityEngine.Advertisements
 		/// <summary>Zones shown, oldest first ("" for the default zone).</summary>
 		public static readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
 
-		internal static void Reset() { Shown.Clear(); isInitialized = false; gameId = null; }
+		/// <summary>What a shown ad answers; only a test sets it to anything but Finished.</summary>
+		public static ShowResult Answer = ShowResult.Finished;
+
+		internal static void Reset() { Shown.Clear(); isInitialized = false; gameId = null; Answer = ShowResult.Finished; }
 		public static void Initialize(string appId, bool testMode = false)
 		{
 			gameId = appId;
@@ -32,7 +35,7 @@ namespace UnityEngine.Advertisements
 		public static void Show(string zoneId = null, ShowOptions options = null)
 		{
 			Shown.Add(zoneId ?? "");
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			if (options != null && options.resultCallback != null) options.resultCallback(Answer);
 		}
 	}
 }
