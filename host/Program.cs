@@ -98,19 +98,21 @@ public static class Program
 
 	/// <summary>
 	/// Calls the public method of the first component on the object that has it, as a button's onClick
-	/// does; the argument goes to an int parameter when it parses, else to a string (or other simple) one.
+	/// does (static ones too); the argument goes to an int parameter when it parses, else to a string (or other simple) one.
 	/// </summary>
 	static void Click(string name, string method, string argument)
 	{
 		GameObject go = Find(name);
-		if (go == null)
+		// With no such object, a public static method of the game's class of that name (e.g. GlobalManager.Check).
+		Type type = go == null ? typeof(GirlManager).Assembly.GetType(name) : null;
+		if (go == null && type == null)
 		{
 			Console.WriteLine("no object " + name);
 			return;
 		}
 
-		foreach (Component c in go.GetComponents<Component>())
-			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+		foreach (object c in go != null ? (object[])go.GetComponents<Component>() : new object[] { null })
+			foreach (MethodInfo m in (c != null ? c.GetType() : type).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 			{
 				ParameterInfo[] p = m.GetParameters();
 				int given = argument == null ? 0 : 1;

@@ -191,10 +191,10 @@ public class PlayTests : SceneTest
 	public void GlobalManagerCheckMakesOneFromItsPrefab()
 	{
 		Assert.Null(GameObject.Find("GlobalManager"));
-		GlobalManager.Check();
+		Do("click GlobalManager Check");
 		GameObject made = GameObject.Find("GlobalManager");
 		Assert.NotNull(made.GetComponent<GlobalManager>());
-		GlobalManager.Check();
+		Do("click GlobalManager Check");
 		made.name = "first";
 		Assert.Null(GameObject.Find("GlobalManager"));
 	}
