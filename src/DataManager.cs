@@ -13,11 +13,11 @@ public static class DataManager
 		private const string SHEET = "Level balancing";
 
 		public static double Hp(int level) {
-			return Value(SHEET, 2, 2, level) * (1f - Effect(RealGirl.Ability.GirlHp));
+			return Value(SHEET, 2, 2, level);
 		}
 
 		public static double BossHp(int level) {
-			return Value(SHEET, 3, 2, level) * (1f - Effect(RealGirl.Ability.GirlHp));
+			return Value(SHEET, 3, 2, level);
 		}
 
 		/// <summary>
@@ -28,17 +28,17 @@ public static class DataManager
 		/// <summary>
 		/// 여자 한 명 보상 (현재 레벨)
 		/// </summary>
-		public static double Reward { get { return Value(SHEET, 4, 2, AppData.Level) * (1f + Effect(RealGirl.Ability.Reward)); } }
+		public static double Reward { get { return Value(SHEET, 4, 2, AppData.Level); } }
 
 		/// <summary>
 		/// 보스 첫 도전 성공 보상
 		/// </summary>
-		public static double BossReward { get { return Value(SHEET, 5, 2, AppData.Level) * (1f + Effect(RealGirl.Ability.BossReward)); } }
+		public static double BossReward { get { return Value(SHEET, 5, 2, AppData.Level); } }
 
 		/// <summary>
 		/// 보너스 러브포인트 (상점, 여행, 데이트 보상의 기준)
 		/// </summary>
-		public static double Bonus { get { return Value(SHEET, 6, 2, AppData.Level) * (1f + Effect(RealGirl.Ability.Bonus)); } }
+		public static double Bonus { get { return Value(SHEET, 6, 2, AppData.Level); } }
 	}
 
 	/// <summary>
@@ -56,7 +56,7 @@ public static class DataManager
 		/// level 에서 다음 레벨로 올리는 가격
 		/// </summary>
 		public static double GetPrice(int i, int level) {
-			return Value(SHEET, i + 2, 2, level) * (1f - Effect(RealGirl.Ability.SkillPrice));
+			return Value(SHEET, i + 2, 2, level);
 		}
 
 		public static double Damage(int i) {
@@ -64,7 +64,7 @@ public static class DataManager
 		}
 
 		public static double GetDamage(int i, int level) {
-			return Value(SHEET, i + 2, 4, level) * (1f + Effect(RealGirl.Ability.SkillDamage));
+			return Value(SHEET, i + 2, 4, level);
 		}
 	}
 
@@ -74,15 +74,11 @@ public static class DataManager
 	public static class Item
 	{
 		public static double Price(int i) {
-			return Value("Item", i + 2, 2, AppData.ItemLevel[i]) * (1f - Effect(RealGirl.Ability.ItemPrice));
+			return Value("Item", i + 2, 2, AppData.ItemLevel[i]);
 		}
 	}
 
 	private static double Value(string sheet, int row, int column, int level) {
 		return GoogleDocAPI.GetValue<double>(sheet, row, column) * Math.Pow(GoogleDocAPI.GetValue<double>(sheet, row, column + 1, 1), level);
-	}
-
-	private static float Effect(RealGirl.Ability ability) {
-		return GirlManager.Instance.GetRealGirlEffect((int)ability);
 	}
 }

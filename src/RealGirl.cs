@@ -12,12 +12,5 @@ public static class RealGirl
 		KissAttack = 1,
 		SkillCooltime0 = 2, SkillCooltime1, SkillCooltime2, SkillCooltime3, SkillCooltime4,
 		SkillDuration0 = 7, SkillDuration1, SkillDuration2, SkillDuration3, SkillDuration4,
-		Reward = 12,
-		BossReward = 13,
-		Bonus = 14,
-		SkillPrice = 15,
-		ItemPrice = 16,
-		SkillDamage = 17,
-		GirlHp = 18,
 	}
 }

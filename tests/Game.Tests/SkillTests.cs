@@ -202,10 +202,6 @@ public class SkillTests : SceneTest
 		Assert.Equal(Math.Pow(1.1, 4) * 1.2, AppData.AttackPoint, 1e-5);
 		AppData.RealLevel[0] = 1;
 		Assert.Equal(Math.Pow(1.1, 4) * 1.3, AppData.AttackPoint, 1e-5);
-		AppData.RealLevel[15] = 1;
-		AppData.RealLevel[17] = 2;
-		Assert.Equal(10 * Math.Pow(1.1, 4) * 0.98, DataManager.Skill.Price(0), 1e-4);
-		Assert.Equal(Math.Pow(1.1, 4) * 1.15, DataManager.Skill.Damage(0), 1e-5);
 	}
 
 	[Fact]
