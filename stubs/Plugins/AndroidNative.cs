@@ -63,22 +63,18 @@ public class GooglePlayManager : MonoBehaviour
 public class GooglePlayResult
 {
 	public bool isSuccess;
-	public string message;
 
-	public GooglePlayResult(bool isSuccess, string message)
+	public GooglePlayResult(bool isSuccess)
 	{
 		this.isSuccess = isSuccess;
-		this.message = message;
 	}
 }
 
 public class GP_SnapshotMeta
 {
 	public string Title;
-	public string Description;
 	/// <summary>Milliseconds since 1970 (UTC).</summary>
 	public long LastModifiedTimestamp;
-	public long PlayedTime;
 }
 
 public class GP_Snapshot
@@ -93,15 +89,15 @@ public class GP_SpanshotLoadResult : GooglePlayResult
 {
 	public GP_Snapshot Snapshot;
 
-	public GP_SpanshotLoadResult(GP_Snapshot snapshot, string message) : base(snapshot != null, message)
+	public GP_SpanshotLoadResult(GP_Snapshot snapshot) : base(snapshot != null)
 	{
 		Snapshot = snapshot;
 	}
 }
 
 /// <summary>
-/// Snapshot "name" is kept as name.snapshot (the data) and name.meta (description, played time) in
-/// the snapshots folder beside the PlayerPrefs file. Results arrive on the next frame, as from the service.
+/// Snapshot "name" is kept as name.snapshot (the data) in the snapshots folder beside the PlayerPrefs
+/// file. Results arrive on the next frame, as from the service.
 /// </summary>
 public class GooglePlaySavedGamesManager : MonoBehaviour
 {
@@ -133,7 +129,7 @@ public class GooglePlaySavedGamesManager : MonoBehaviour
 			}
 			if (ActionAvailableGameSavesLoaded != null)
 			{
-				ActionAvailableGameSavesLoaded(new GooglePlayResult(true, "Loaded " + AvailableGameSaves.Count));
+				ActionAvailableGameSavesLoaded(new GooglePlayResult(true));
 			}
 		}));
 	}
@@ -147,7 +143,7 @@ public class GooglePlaySavedGamesManager : MonoBehaviour
 			GP_Snapshot snapshot = File.Exists(file) ? new GP_Snapshot { meta = ReadMeta(name), bytes = File.ReadAllBytes(file) } : null;
 			if (ActionGameSaveLoaded != null)
 			{
-				ActionGameSaveLoaded(new GP_SpanshotLoadResult(snapshot, snapshot == null ? "No snapshot " + name : "Loaded"));
+				ActionGameSaveLoaded(new GP_SpanshotLoadResult(snapshot));
 			}
 		}));
 	}
@@ -156,14 +152,13 @@ public class GooglePlaySavedGamesManager : MonoBehaviour
 	{
 		PluginCalls.Record("GooglePlaySavedGamesManager.CreateNewSnapshot(" + name + ")");
 		Directory.CreateDirectory(Folder);
-		File.WriteAllText(Path.Combine(Folder, name + ".meta"), description + "\n" + playedTime);
 		File.WriteAllText(Path.Combine(Folder, name + ".snapshot"), data);
 		GP_Snapshot snapshot = new GP_Snapshot { meta = ReadMeta(name), bytes = Encoding.UTF8.GetBytes(data) };
 		StartCoroutine(NextFrame(() =>
 		{
 			if (ActionGameSaveResult != null)
 			{
-				ActionGameSaveResult(new GP_SpanshotLoadResult(snapshot, "Saved"));
+				ActionGameSaveResult(new GP_SpanshotLoadResult(snapshot));
 			}
 		}));
 	}
@@ -175,12 +170,9 @@ public class GooglePlaySavedGamesManager : MonoBehaviour
 
 	static GP_SnapshotMeta ReadMeta(string name)
 	{
-		string[] meta = File.ReadAllText(Path.Combine(Folder, name + ".meta")).Split('\n');
 		return new GP_SnapshotMeta
 		{
 			Title = name,
-			Description = meta[0],
-			PlayedTime = long.Parse(meta[1]),
 			LastModifiedTimestamp = new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(Folder, name + ".snapshot"))).ToUnixTimeMilliseconds()
 		};
 	}

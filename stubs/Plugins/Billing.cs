@@ -16,7 +16,7 @@ public class BillingManager : UnityEngine.MonoBehaviour
 
 	public delegate void PurchasedHandler(string id);
 
-	/// <summary>Fired only by SimulatePurchaseForTest: no payment is ever taken here.</summary>
+	/// <summary>Never fired: no payment is ever taken here.</summary>
 	public event PurchasedHandler onPurchased;
 
 	public static BillingManager Instance { get { return SA_Singleton<BillingManager>.instance; } }
@@ -36,15 +36,5 @@ public class BillingManager : UnityEngine.MonoBehaviour
 	public void Purchase(string id)
 	{
 		PluginCalls.Record("BillingManager.Purchase(" + id + ") unpaid");
-	}
-
-	/// <summary>For tests only: acts as if the store confirmed a payment for id. Nothing in the game or host calls it.</summary>
-	public void SimulatePurchaseForTest(string id)
-	{
-		PluginCalls.Record("BillingManager.SimulatePurchaseForTest(" + id + ")");
-		if (onPurchased != null)
-		{
-			onPurchased(id);
-		}
 	}
 }

@@ -9,28 +9,20 @@ namespace UnityEngine.Advertisements
 	{
 		public bool pause { get; set; }
 		public Action<ShowResult> resultCallback { get; set; }
-		public string gamerSid { get; set; }
 	}
 
 	public static class Advertisement
 	{
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get; private set; }
 		public static bool allowPrecache { get; set; }
-		public static string gameId { get; private set; }
-		public static bool isShowing { get { return false; } }
 		/// <summary>Zones shown, oldest first ("" for the default zone).</summary>
 		public static readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
 
 		/// <summary>What a shown ad answers; only a test sets it to anything but Finished.</summary>
 		public static ShowResult Answer = ShowResult.Finished;
 
-		internal static void Reset() { Shown.Clear(); isInitialized = false; gameId = null; Answer = ShowResult.Finished; }
-		public static void Initialize(string appId, bool testMode = false)
-		{
-			gameId = appId;
-			isInitialized = true;
-		}
+		internal static void Reset() { Shown.Clear(); Answer = ShowResult.Finished; }
+		public static void Initialize(string appId, bool testMode = false) { }
 		public static bool isReady(string zoneId = null) { return true; }
 		public static void Show(string zoneId = null, ShowOptions options = null)
 		{

@@ -7,17 +7,9 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English, French, Korean }
 
 	public static class Application
 	{
@@ -26,10 +18,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static bool isEditor { get { return false; } }
-		public static string version { get { return "1.0"; } }
-		public static string persistentDataPath { get { return Path.GetDirectoryName(PlayerPrefs.Path); } }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static void Quit()
 		{
@@ -44,29 +32,25 @@ namespace UnityEngine
 		{
 			OpenedUrls.Clear();
 			systemLanguage = SystemLanguage.English;
-			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 720; } }
 		public static int height { get { return 1280; } }
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 	}
 
@@ -80,19 +64,12 @@ namespace UnityEngine
 		public static float time { get { return (float)Now; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)fixedTimeD; } }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float unscaledTime { get { return (float)realD; } }
 		public static float realtimeSinceStartup { get { return (float)realD; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; private set; }
 
 		internal static double Now { get { return inFixed ? fixedTimeD : timeD; } }
 		internal static void Advance(float dt)
 		{
-			frameCount++;
-			unscaledDeltaTime = dt;
 			frameDelta = dt * timeScale;
 			timeD += frameDelta;
 			realD += dt;
@@ -105,8 +82,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeD = fixedTimeD = realD = 0;
-			frameDelta = unscaledDeltaTime = 0f;
-			frameCount = 0;
+			frameDelta = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			inFixed = false;
@@ -149,18 +125,11 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (values.Remove(key)) Changed(); }
+		public static void SetString(string key, string value) { values[key] = value ?? ""; Changed(); }
 		public static void DeleteAll() { values.Clear(); Changed(); }
 		public static void Save() { dirty = true; Flush(); }
 
-		static void Set(string key, object value) { values[key] = value; Changed(); }
 		/// <summary>Written at once outside a frame, else at the frame's end.</summary>
 		static void Changed() { dirty = true; if (!EngineHost.InFrame) Flush(); }
 
@@ -228,13 +197,6 @@ namespace UnityEngine
 			if (!sprites.TryGetValue(path, out var s))
 				sprites[path] = s = new Sprite { name = path.Substring(path.LastIndexOf('/') + 1) };
 			return s;
-		}
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			var l = new List<T>();
-			foreach (var kv in assets)
-				if ((kv.Key == path || kv.Key.StartsWith(path + "/")) && kv.Value is T t) l.Add(t);
-			return l.ToArray();
 		}
 
 		internal static void Clear()

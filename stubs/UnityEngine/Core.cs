@@ -23,23 +23,12 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && !Alive(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj, float t = 0f) { if (obj) EngineHost.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj) EngineHost.Kill(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			var o = Cloner.Clone(original, null);
-			var tm = o is GameObject g ? g.transform : ((Component)o).transform;
-			tm.position = position;
-			tm.rotation = rotation;
-			return o;
-		}
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -53,23 +42,17 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
-		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class Header : Attribute { public Header(string header) { } }
 
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal bool active = true, activeH, inScene;
 		public Transform transform { get; internal set; }
-		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -82,7 +65,6 @@ namespace UnityEngine
 		internal GameObject(string name, Transform tm) { this.name = name; Attach(tm); }
 		void Attach(Transform tm) { tm.gameObject = this; transform = tm; comps.Add(tm); }
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return activeH; } }
 
@@ -145,17 +127,6 @@ namespace UnityEngine
 			foreach (var c in g.comps) if (!c.destroyed && c is T t) l.Add(t);
 			foreach (var ch in g.transform.children) Collect(ch.gameObject, l, all);
 		}
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			var a = GetComponentsInChildren<T>(includeInactive);
-			return a.Length > 0 ? a[0] : default(T);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parent)
-				if (t.gameObject.GetComponent(typeof(T)) is T c) return c;
-			return default(T);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -166,8 +137,7 @@ namespace UnityEngine
 				return transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			comps.Add(c);
@@ -196,16 +166,11 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentTm;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -218,23 +183,8 @@ namespace UnityEngine
 			get { return parentTm; }
 			set { SetParent(value, true); }
 		}
-		public Transform root { get { var t = this; while (t.parentTm != null) t = t.parentTm; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public Transform Find(string n)
-		{
-			var t = this;
-			foreach (var part in n.Split('/'))
-			{
-				Transform next = null;
-				foreach (var ch in t.children) if (ch.name == part) { next = ch; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -256,17 +206,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public int GetSiblingIndex() { return parentTm == null ? 0 : parentTm.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTm == null) return;
-			var l = parentTm.children;
-			l.Remove(this);
-			l.Insert(Mathf.Clamp(index, 0, l.Count), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			var v = localRotation * Vector3.Scale(localScale, p) + localPosition;
@@ -287,12 +226,9 @@ namespace UnityEngine
 			get { return parentTm != null ? parentTm.rotation * localRotation : localRotation; }
 			set { localRotation = parentTm != null ? Quaternion.Inverse(parentTm.rotation) * value : value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTm != null ? Vector3.Scale(parentTm.lossyScale, localScale) : localScale; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 	}
 
 	/// <summary>The Transform of UI objects; anchoredPosition is the local position's x and y.</summary>
@@ -300,14 +236,13 @@ namespace UnityEngine
 	{
 		public enum Axis { Horizontal, Vertical }
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect(0f, 0f, sizeDelta.x, sizeDelta.y); } }
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
 			if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
@@ -337,24 +272,8 @@ namespace UnityEngine
 			if (enabled) EngineHost.Activate(this); else EngineHost.Deactivate(this, false);
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			return EngineHost.StartRoutine(this, (IEnumerator)EngineHost.CallByName(this, methodName, value), methodName);
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopRoutines(this, r => r.routine == routine); }
-		public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, r => r.name == methodName); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
 		public void StopAllCoroutines() { EngineHost.StopRoutines(this, r => true); }
-
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -370,7 +289,6 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal Coroutine waiter;
 		internal IEnumerator routine;
-		internal string name;
 		internal object wait;
 		internal double until;
 		internal int tick;
@@ -403,7 +321,7 @@ namespace UnityEngine
 
 		static GameObject Tree(GameObject src, Dictionary<object, object> map)
 		{
-			var g = new GameObject(src.name, (Transform)Activator.CreateInstance(src.transform.GetType(), true)) { active = src.active, tag = src.tag };
+			var g = new GameObject(src.name, (Transform)Activator.CreateInstance(src.transform.GetType(), true)) { active = src.active };
 			map[src] = g;
 			map[src.transform] = g.transform;
 			foreach (var c in src.comps)
@@ -438,7 +356,7 @@ namespace UnityEngine
 		/// <summary>The kinds of values Unity serializes (and so copies on Instantiate).</summary>
 		static bool Serializable(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return false;
@@ -454,8 +372,6 @@ namespace UnityEngine
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-			if (v is Delegate d) return d.Target != null && map.TryGetValue(d.Target, out var nt) ? Delegate.CreateDelegate(d.GetType(), nt, d.Method) : d;
-			if (v is Events.UnityEventBase e) return e.Copy(map);
 			if (v is Array a)
 			{
 				var n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
@@ -472,39 +388,5 @@ namespace UnityEngine
 			CopyFields(v, c, map);
 			return c;
 		}
-	}
-}
-
-namespace UnityEngine.Events
-{
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
-	public abstract class UnityEventBase
-	{
-		internal List<Delegate> listeners = new List<Delegate>();
-		public void RemoveAllListeners() { listeners.Clear(); }
-		internal UnityEventBase Copy(Dictionary<object, object> map)
-		{
-			var e = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-			foreach (var d in listeners) e.listeners.Add((Delegate)Cloner.Value(d, map));
-			return e;
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent : UnityEventBase
-	{
-		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }

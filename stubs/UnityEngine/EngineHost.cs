@@ -13,13 +13,6 @@ namespace UnityEngine
 		{
 			public Func<MonoBehaviour, object> Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy;
 		}
-		internal sealed class Invocation
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public double at;
-			public float repeat;
-		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
@@ -27,7 +20,6 @@ namespace UnityEngine
 		static bool liveChanged;
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<Coroutine> routineBuf = new List<Coroutine>();
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<Type, Calls> callCache = new Dictionary<Type, Calls>();
 		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -48,7 +40,6 @@ namespace UnityEngine
 			live.Clear();
 			liveChanged = true;
 			routines.Clear();
-			invokes.Clear();
 			pendingDestroy.Clear();
 			loading = inFrame = false;
 			QuitRequested = false;
@@ -87,7 +78,6 @@ namespace UnityEngine
 			foreach (var mb in Snapshot())
 				if (mb.running && !mb.started) { mb.started = true; Call(mb, mb.calls.Start); }
 			foreach (var mb in Snapshot()) if (mb.running && mb.started) Call(mb, mb.calls.Update);
-			RunInvokes();
 			RunRoutines(1);
 			foreach (var mb in Snapshot()) if (mb.running && mb.started) Call(mb, mb.calls.LateUpdate);
 			RunRoutines(2);
@@ -106,11 +96,11 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { Input.keysDown.Add(key); }
-		/// <summary>Sets (or replaces) the touch of that finger; Began/Ended touches last one frame.</summary>
-		public static void SetTouch(Vector2 position, TouchPhase phase, int fingerId = 0)
+		/// <summary>Sets (or replaces) the one touch; a Began touch lasts one frame.</summary>
+		public static void SetTouch(Vector2 position, TouchPhase phase)
 		{
-			Input.touchList.RemoveAll(t => t.fingerId == fingerId);
-			Input.touchList.Add(new Touch { position = position, phase = phase, fingerId = fingerId, tapCount = 1 });
+			Input.touchList.Clear();
+			Input.touchList.Add(new Touch { position = position, phase = phase });
 		}
 		public static void ClearTouches() { Input.touchList.Clear(); }
 		public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
@@ -202,7 +192,6 @@ namespace UnityEngine
 			mb.running = false;
 			live.Remove(mb);
 			liveChanged = true;
-			invokes.RemoveAll(i => i.owner == mb);
 		}
 
 		static void Call(MonoBehaviour mb, Func<MonoBehaviour, object> f)
@@ -239,7 +228,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Calls a method by name (with or without its one argument), as SendMessage/Invoke do.</summary>
+		/// <summary>Calls a method by name (with or without its one argument), as SendMessage does.</summary>
 		internal static object CallByName(MonoBehaviour mb, string name, object arg)
 		{
 			var type = mb.GetType();
@@ -255,7 +244,7 @@ namespace UnityEngine
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.go.activeH)
@@ -263,7 +252,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, name = name, tick = tick };
+			var c = new Coroutine { owner = owner, routine = routine, tick = tick };
 			routines.Add(c);
 			Step(c);
 			return c;
@@ -315,21 +304,6 @@ namespace UnityEngine
 				Step(c);
 			}
 			routines.RemoveAll(c => c.done);
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invokes.Add(new Invocation { owner = owner, method = method, at = Time.timeD + time, repeat = repeat });
-		}
-
-		static void RunInvokes()
-		{
-			foreach (var i in invokes.ToArray())
-			{
-				if (i.at > Time.timeD + 1e-6 || !invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
-				CallByName(i.owner, i.method, null);
-			}
 		}
 	}
 }
