@@ -61,7 +61,7 @@ public static class AppData
 	}
 
 	public static readonly string[] ACHIVEMENT_DATE = { "achievement_date_10", "achievement_date_100", "achievement_date_1000", "achievement_date_10000" };
-	public const string RichKingsURI = "http://richkings.example/";
+	public const string RichKingsURI = "http://link.example/";
 
 	public static readonly Saved<int> SkillLevel = new Saved<int>("key_skill_level_{0}", 7);
 	public static readonly Saved<long> SkillTime = new Saved<long>("key_skill_time_{0}", 5);

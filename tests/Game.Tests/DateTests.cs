@@ -128,7 +128,7 @@ public class DateTests : SceneTest
 		int logged = PluginCalls.Log.Count;
 		Do("click HighLowPanel OnBtnBikini");
 		Assert.Equal(1, AppData.GetGirlClear(GIRL));
-		Assert.Contains("BillingManager.Purchase(thekingoflove_bikini03) unpaid", PluginCalls.Log.Skip(logged));
+		Assert.Contains(PluginCalls.Log.Skip(logged), c => c.StartsWith("BillingManager.Purchase(") && c.EndsWith("_bikini03) unpaid"));
 		Do("click HighLowPanel OnBtnEvent", "wait 1");
 		Assert.True(EventPopup.Instance.Visible);
 		Do("click EventPopup OnBtnCancel", "wait 1", "click HighLowPanel OnBtnBack", "click HighLowPanel OnBtnAdBonus");

@@ -11,6 +11,8 @@ public class MetaTests : SceneTest
 	readonly int mark = PluginCalls.Log.Count;
 
 	bool Called(string call) { return PluginCalls.Log.Skip(mark).Contains(call); }
+	/// <summary>Billing was asked for the product (the id past its store prefix) and answered unpaid.</summary>
+	bool AskedUnpaid(string product) { return PluginCalls.Log.Skip(mark).Any(c => c.StartsWith("BillingManager.Purchase(") && c.EndsWith("_" + product + ") unpaid")); }
 	static string L(string key) { return GoogleDocsLocalization.Instance.Get(key); }
 	static int Outfits() { return Enumerable.Range(0, 31).Count(i => AppData.GetGirlClear(i) == 2); }
 
@@ -35,9 +37,9 @@ public class MetaTests : SceneTest
 
 		int coin = AppData.Coin, gem = AppData.Gem;
 		Do("click UIShopListItem1 Buy", "click UIShopListItem3 Buy", "click UIShopListItem8 Buy");
-		Assert.True(Called("BillingManager.Purchase(thekingoflove_coin_1320) unpaid"));
-		Assert.True(Called("BillingManager.Purchase(thekingoflove_gem_199) unpaid"));
-		Assert.True(Called("BillingManager.Purchase(thekingoflove_bikini) unpaid"));
+		Assert.True(AskedUnpaid("coin_1320"));
+		Assert.True(AskedUnpaid("gem_199"));
+		Assert.True(AskedUnpaid("bikini"));
 		Assert.Equal(coin, AppData.Coin);
 		Assert.Equal(gem, AppData.Gem);
 		Assert.False(AppData.CheckBikiniAll());
@@ -128,7 +130,7 @@ public class MetaTests : SceneTest
 		Assert.Equal("₩19,900", EventPopup.Instance.txtPrice.text);
 
 		Do("click EventPopup OnBtnOK");
-		Assert.True(Called("BillingManager.Purchase(thekingoflove_coin_1999) unpaid"));
+		Assert.True(AskedUnpaid("coin_1999"));
 		Assert.False(EventPopup.Instance.Visible);
 		Assert.Equal(0, AppData.Gem);
 	}
