@@ -43,6 +43,7 @@ public class SpyPanel : BasePanel
         AdsManager.Instance.ShowBottom();
         Show(true);
         txtLP.text = Utils.ToMetricPrefixString(AppData.DatePoint);
+        txtDate.text = (AppData.Level + 1).ToString();
         // A random background is picked each time the panel opens.
         imgBackground.overrideSprite = BackgroundManager.Instance.backgrounds[UnityEngine.Random.Range(0, BackgroundManager.Instance.backgrounds.Length)];
         objExplain.SetActive(true);

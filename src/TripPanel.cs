@@ -241,7 +241,7 @@ public class TripPanel : BasePanel
         isBikini = false;
         // Before the outfit is unlocked, the button shows the store price. After unlocking, it
         // shows the toggle state.
-        txtBikini.text = girlClear != 2 ? BillingManager.Instance.Price(string.Format(ShopPanel.ITEM_BIKINI_ALL + "{0:00}", UserDataManager.SelectedGirl))
+        txtBikini.text = girlClear != 2 ? BillingManager.Instance.Price(string.Format("bikini{0:00}", UserDataManager.SelectedGirl))
             : "ON";
 
         isAnimGift = false;

@@ -95,9 +95,10 @@ public class UIQuestListItem : UIListItem {
             SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Quest", "Reward", AppData.Level.ToString());
             Tapjoy.TrackEvent("Quest", "Reward", Index.ToString(), Level.ToString(), "Level", AppData.Level, "Rebirth", AppData.Rebirth, "Coin", AppData.Coin);
 
-            // After the level rises, the target and stars are redrawn here. reward and txtReward
-            // keep the claimed level's values.
+            // After the level rises, the reward, target and stars are redrawn for the new level.
             Level++;
+            reward = GoogleDocAPI.GetValue<int>("Quest", Index + 2, 6 + Level * 2);
+            txtReward.text = reward.ToString("N0");
             count = GoogleDocAPI.GetValue<float>("Quest", Index + 2, 5 + 2 * (Level >= 5 ? 4 : Level));
             for (int i = 0; i < Level; i++) {
                 stars[i].overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", "star_gold");
