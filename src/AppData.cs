@@ -23,15 +23,15 @@ public static class AppData
 	public enum eTutorial
 	{
 		SkillSkillName, ProposalBtn, RomanceOpen, RomanceClear, LipService, GemInfo,
-		RomanceDesc = 12, FirstPlayReward = 14, HighLowUpgrade = 19, AdsInit = 21,
+		FirstPlayReward = 14,
 		/// <summary>
-		/// Stored in key_tutorial once the main tutorial is over.
+		/// Stored in key_tutorial once the main tutorial is over; past the highest index callers pass (21).
 		/// </summary>
-		TutorialEnd
+		TutorialEnd = 22
 	}
 
 	/// <summary>
-	/// The real girl whose effect each skill button's cooltime and duration use (as RealGirl.Ability).
+	/// The real girl whose effect each skill button's cooltime and duration use (a "Real" sheet row - 2).
 	/// </summary>
 	public static class Real
 	{
@@ -95,7 +95,7 @@ public static class AppData
 		HIGH_LOW_UPGRADE = K("key_high_low_upgrade"), PREMIUM = K("key_premium"), EVENT_TYPE = K("key_event_type"),
 		EVENT_TIME = K("key_event_time"), EVENT_BIKINI_TIME = K("key_event_bikini_time"), BONUS_DAYS = K("key_bonus_days"),
 		BONUS_LAST_DATE = K("key_bonus_last_date"), ADS_COUNT = K("key_ads_count"), MAN_NAME = K("key_man_name"),
-		NICKNAME = K("key_nickname"), SHARE = K("key_share"), REVIEW = K("key_review"), RICH_KINGS = K("key_rich_kings"),
+		NICKNAME = K("key_nickname"), SHARE = K("key_share"), REVIEW = K("key_review"), RICH_KINGS = K("key_quest_link"),
 		PUSH_MESSAGE = K("key_push_message"), NOTE_COUNT = K("key_note_count"), LAST_SAVED = K("key_last_saved"),
 		GIFT_LEVEL_UP = K("key_gift_level_up"), DATE_COUNT = K("key_date_count"),
 		UPDATE_PLAY_TIME = K("key_update_play_time_151026"), PLAY_TIME_70 = K("key_play_time_70"), PLAY_TIME_70_HIGH = K("key_play_time_70_high");

@@ -27,7 +27,6 @@ public class GamePanel : BasePanel
 	public Text txtCoin;
 	public Text txtGem;
 	public Text txtTicket;
-	public Text txtAttack;
 
 	/// <summary>
 	/// The menu panel opened last through Show(panel).
@@ -94,7 +93,6 @@ public class GamePanel : BasePanel
 		txtCoin.text = AppData.Coin.ToString("N0");
 		txtGem.text = AppData.Gem.ToString("N0");
 		txtTicket.text = AppData.Ticket.ToString("N0");
-		txtAttack.text = Utils.ToMetricPrefixString(AppData.AttackPoint);
 	}
 
 	/// <summary>

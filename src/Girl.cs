@@ -21,8 +21,6 @@ public class Girl : MonoBehaviour
 
 	public double HP { get; private set; }
 
-	public double MaxHP { get; private set; }
-
 	/// <summary>
 	/// 남은 제한시간. 0 이면 없음
 	/// </summary>
@@ -57,7 +55,7 @@ public class Girl : MonoBehaviour
 	public void Appear(int level, BaseAttack.OnGone onGone) {
 		this.StopAllCoroutines();
 		bool boss = GirlManager.Instance.IsBoss && !GirlManager.Instance.IsBossFailed;
-		this.MaxHP = this.HP = boss ? DataManager.Girl.BossHp(level) : DataManager.Girl.Hp(level);
+		this.HP = boss ? DataManager.Girl.BossHp(level) : DataManager.Girl.Hp(level);
 		this.TimeLimit = GirlManager.Instance.IsBoss ? DataManager.Girl.BossTime : 0f;
 		this.alive = true;
 		this.onGone = onGone;

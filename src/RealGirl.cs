@@ -8,9 +8,6 @@ public static class RealGirl
 	/// </summary>
 	public enum Ability
 	{
-		Attack = 0,
 		KissAttack = 1,
-		SkillCooltime0 = 2, SkillCooltime1, SkillCooltime2, SkillCooltime3, SkillCooltime4,
-		SkillDuration0 = 7, SkillDuration1, SkillDuration2, SkillDuration3, SkillDuration4,
 	}
 }

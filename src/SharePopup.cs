@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Asks to share the game; OK counts the share for its quest.
+/// Asks to share the game; the back button closes it.
 /// </summary>
 public class SharePopup : BasePopup
 {
@@ -11,13 +11,5 @@ public class SharePopup : BasePopup
 	{
 		base.Awake();
 		Instance = this;
-	}
-
-	public override void OnBtnOK()
-	{
-		base.OnBtnOK();
-
-		AppData.Share++;
-		GamePanel.Instance.imgQuestNew.SetActive(QuestPanel.Instance.CheckNew());
 	}
 }

@@ -1,23 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// 효과음 재생. 오디오 장치가 없으므로 마지막 재생한 클립 이름을 기록
+/// 효과음 재생. 오디오 장치가 없으므로 소리는 나지 않음
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
 	public static SoundManager Instance { get; private set; }
-
-	/// <summary>
-	/// 마지막 재생한 클립 이름
-	/// </summary>
-	public string LastPlayed { get; private set; }
 
 	private void Awake() {
 		SoundManager.Instance = this;
 	}
 
 	public void Play(string name) {
-		this.LastPlayed = name;
 	}
 
 	/// <summary>

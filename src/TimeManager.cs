@@ -54,13 +54,6 @@ public class TimeManager : MonoBehaviour
 		}
 	}
 
-	void OnApplicationPause(bool paused)
-	{
-		// Back from a pause the clock is checked again.
-		if (!paused)
-			synced = false;
-	}
-
 	public void AddTimerHandler(Action<long> handler)
 	{
 		onTimer += handler;

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		internal sealed class Calls
 		{
-			public Func<MonoBehaviour, object> Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy;
+			public Func<MonoBehaviour, object> Awake, Start, Update;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var mb in live.ToArray()) if (mb.running) Deactivate(mb);
-			foreach (var mb in live.ToArray()) if (mb.awoken) Call(mb, mb.calls.OnDestroy);
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			objects.Clear();
 			live.Clear();
@@ -53,7 +52,7 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		/// <summary>Until EndLoad, new components get no Awake/OnEnable (the scene's fields are wired first).</summary>
+		/// <summary>Until EndLoad, new components get no Awake (the scene's fields are wired first).</summary>
 		public static void BeginLoad() { loading = true; }
 		public static void EndLoad()
 		{
@@ -62,7 +61,7 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.go.activeH) Activate(mb);
 		}
 
-		/// <summary>One frame: time, FixedUpdate steps, Start, Update, coroutines, LateUpdate, end of frame, destroys, input reset.</summary>
+		/// <summary>One frame: time, fixed steps' coroutines, Start, Update, coroutines, end of frame, destroys, input reset.</summary>
 		public static void Frame(float dt)
 		{
 			inFrame = true;
@@ -71,7 +70,6 @@ namespace UnityEngine
 			while (Time.fixedTimeD + Time.fixedDeltaTime <= frameTime + 1e-6)
 			{
 				Time.SetFixedStep(true);
-				foreach (var mb in Snapshot()) if (mb.running && mb.started) Call(mb, mb.calls.FixedUpdate);
 				RunRoutines(0);
 				Time.SetFixedStep(false);
 			}
@@ -79,7 +77,6 @@ namespace UnityEngine
 				if (mb.running && !mb.started) { mb.started = true; Call(mb, mb.calls.Start); }
 			foreach (var mb in Snapshot()) if (mb.running && mb.started) Call(mb, mb.calls.Update);
 			RunRoutines(1);
-			foreach (var mb in Snapshot()) if (mb.running && mb.started) Call(mb, mb.calls.LateUpdate);
 			RunRoutines(2);
 			for (int i = 0; i < pendingDestroy.Count; i++)
 				if (pendingDestroy[i].Value <= Time.timeD) { var o = pendingDestroy[i].Key; pendingDestroy.RemoveAt(i--); Kill(o); }
@@ -137,20 +134,18 @@ namespace UnityEngine
 			if (activate && mb.go.activeH) Activate(mb);
 		}
 
-		/// <summary>Awake on first activation, then OnEnable when enabled.</summary>
+		/// <summary>Awake on first activation; it runs while enabled.</summary>
 		internal static void Activate(MonoBehaviour mb)
 		{
 			if (loading) return;
 			if (!mb.awoken) { mb.awoken = true; Call(mb, mb.calls.Awake); }
-			if (mb.enabled && !mb.running && !mb.destroyed && mb.go.activeH) { mb.running = true; Call(mb, mb.calls.OnEnable); }
+			if (mb.enabled && !mb.destroyed && mb.go.activeH) mb.running = true;
 		}
 
 		internal static void Deactivate(MonoBehaviour mb, bool stopRoutines = true)
 		{
 			if (stopRoutines) StopRoutines(mb, r => true);
-			if (!mb.running) return;
 			mb.running = false;
-			Call(mb, mb.calls.OnDisable);
 		}
 
 		internal static void QueueDestroy(Object o, float delay)
@@ -168,7 +163,7 @@ namespace UnityEngine
 			}
 			else if (o is Component c && !(c is Transform))
 			{
-				if (c is MonoBehaviour mb) { Deactivate(mb); if (mb.awoken) Call(mb, mb.calls.OnDestroy); Forget(mb); }
+				if (c is MonoBehaviour mb) { Deactivate(mb); Forget(mb); }
 				c.destroyed = true;
 				c.go.comps.Remove(c);
 			}
@@ -180,7 +175,6 @@ namespace UnityEngine
 			if (g.destroyed) return;
 			var comps = g.comps.ToArray();
 			foreach (var c in comps) if (c is MonoBehaviour mb) Deactivate(mb);
-			foreach (var c in comps) if (c is MonoBehaviour mb && mb.awoken) Call(mb, mb.calls.OnDestroy);
 			foreach (var ch in g.transform.children.ToArray()) KillTree(ch.gameObject);
 			foreach (var c in comps) { c.destroyed = true; if (c is MonoBehaviour mb) Forget(mb); }
 			g.destroyed = true;
@@ -207,9 +201,7 @@ namespace UnityEngine
 		static Calls CallsFor(Type type)
 		{
 			if (!callCache.TryGetValue(type, out var c))
-				callCache[type] = c = new Calls { Awake = Find(type, "Awake"), Start = Find(type, "Start"), Update = Find(type, "Update"),
-					LateUpdate = Find(type, "LateUpdate"), FixedUpdate = Find(type, "FixedUpdate"), OnEnable = Find(type, "OnEnable"),
-					OnDisable = Find(type, "OnDisable"), OnDestroy = Find(type, "OnDestroy") };
+				callCache[type] = c = new Calls { Awake = Find(type, "Awake"), Start = Find(type, "Start"), Update = Find(type, "Update") };
 			return c;
 		}
 
