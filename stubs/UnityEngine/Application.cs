@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
 
-	public enum SystemLanguage { English, French, Korean }
+	public enum SystemLanguage { English, French, Korean, Unknown }
 
 	public static class Application
 	{
@@ -17,7 +17,19 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		static SystemLanguage? language;
+		/// <summary>The device's language: that of the current UI culture (LANG), unless a test sets it.</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				if (language != null) return language.Value;
+				CultureInfo culture = CultureInfo.CurrentUICulture;
+				if (!culture.IsNeutralCulture) culture = culture.Parent;
+				return Enum.TryParse(culture.EnglishName, out SystemLanguage l) ? l : SystemLanguage.Unknown;
+			}
+			set { language = value; }
+		}
 
 		public static void Quit()
 		{
@@ -31,7 +43,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			OpenedUrls.Clear();
-			systemLanguage = SystemLanguage.English;
+			language = null;
 		}
 	}
 
@@ -65,12 +77,11 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float realtimeSinceStartup { get { return (float)realD; } }
-		public static float timeScale { get; set; } = 1f;
 
 		internal static double Now { get { return inFixed ? fixedTimeD : timeD; } }
 		internal static void Advance(float dt)
 		{
-			frameDelta = dt * timeScale;
+			frameDelta = dt;
 			timeD += frameDelta;
 			realD += dt;
 		}
@@ -83,7 +94,6 @@ namespace UnityEngine
 		{
 			timeD = fixedTimeD = realD = 0;
 			frameDelta = 0f;
-			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			inFixed = false;
 		}
