@@ -79,7 +79,6 @@ public static class GameScene
 		hud.txtCoin = Txt(h, "txtCoin");
 		hud.txtGem = Txt(h, "txtGem");
 		hud.txtTicket = Txt(h, "txtTicket");
-		hud.txtAttack = Txt(h, "txtAttack");
 		hud.imgQuestNew = Go(h, "imgQuestNew", false);
 		hud.imgBanner = Img(h, "imgBanner", false);
 		hud.hands = new GameObject[8];
@@ -112,7 +111,7 @@ public static class GameScene
 			hud.btnSkill[i] = button.gameObject;
 		}
 
-		UIBonusTimer bonus = Add<UIBonusTimer>(h, "UIBonusTimer");
+		UIBonusTimer bonus = Btn(h, "UIBonusTimer").gameObject.AddComponent<UIBonusTimer>();
 		bonus.barTimer = Add<Slider>(bonus, "barTimer");
 		bonus.txtTimer = Txt(bonus, "txtTimer");
 		bonus.objHand = Go(bonus.gameObject, "objHand", false);

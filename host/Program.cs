@@ -70,7 +70,9 @@ public static class Program
 		}
 		else if (a[0] == "key" && a.Length > 1 && Enum.TryParse(a[1], true, out key))
 		{
+			// Down for one frame, then up for the next: what the key opened has had its Start by then.
 			EngineHost.PressKey(key);
+			EngineHost.Frame(DT);
 			EngineHost.Frame(DT);
 		}
 		else if (a[0] == "click" && a.Length > 2)
@@ -97,8 +99,9 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Calls the public method of the first component on the object that has it, as a button's onClick
-	/// does (static ones too); the argument goes to an int parameter when it parses, else to a string (or other simple) one.
+	/// Calls the public method of the first component on the object, else on its parents, that has it, as a
+	/// button's onClick does (static ones too); the argument goes to an int parameter when it parses, else to
+	/// a string (or other simple) one. A button that is not interactable or not shown takes no click.
 	/// </summary>
 	static void Click(string name, string method, string argument)
 	{
@@ -111,7 +114,17 @@ public static class Program
 			return;
 		}
 
-		foreach (object c in go != null ? (object[])go.GetComponents<Component>() : new object[] { null })
+		Button button = go != null ? go.GetComponent<Button>() : null;
+		if (button != null && !(button.interactable && go.activeInHierarchy))
+		{
+			Console.WriteLine("button " + name + " takes no click: " + (go.activeInHierarchy ? "not interactable" : "not shown"));
+			return;
+		}
+
+		List<object> targets = new List<object>();
+		for (Transform tm = go != null ? go.transform : null; tm != null; tm = tm.parent)
+			targets.AddRange(tm.gameObject.GetComponents<Component>());
+		foreach (object c in go != null ? targets : new List<object> { null })
 			foreach (MethodInfo m in (c != null ? c.GetType() : type).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 			{
 				ParameterInfo[] p = m.GetParameters();
