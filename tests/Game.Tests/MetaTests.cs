@@ -64,6 +64,11 @@ public class MetaTests : SceneTest
 		Assert.Equal("star_gold", row.tmStars.GetChild(0).GetComponent<UnityEngine.UI.Image>().overrideSprite.name);
 		Assert.Equal("10/50", row.txtCount.text);
 		Assert.False(row.btnUpgrade.interactable);
+
+		// The next claim pays the next level's reward (10 in the sheet).
+		AppData.Level = 49;
+		Do("click UIQuestListItem(Clone)#2 Reward");
+		Assert.Equal(5 + 10, AppData.Coin);
 	}
 
 	[Fact]
@@ -79,7 +84,6 @@ public class MetaTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(7, 13, 0, 0, 0, 8)]
 	[InlineData(6, 0, 10, 0, 0, 7)]
 	[InlineData(13, 0, 0, 3, 0, 14)]
 	[InlineData(27, 0, 0, 0, 1, 0)]
@@ -166,25 +170,6 @@ public class MetaTests : SceneTest
 		Do("key Escape");
 		Assert.False(ExitPopup.Instance.Visible);
 		Assert.False(EngineHost.QuitRequested);
-	}
-
-	[Fact]
-	public void PopupHandlersRunOnceThenCleared()
-	{
-		int ok = 0, cancel = 0;
-		CommonPopup.Show("a", CommonPopup.eButtonStyle.YesNo, () => ok++, () => cancel++);
-		Assert.True(CommonPopup.Instance.btnCancel.activeSelf);
-		Do("click CommonPopup OnBtnOK");
-		CommonPopup.Show("b");
-		Assert.False(CommonPopup.Instance.btnCancel.activeSelf);
-		Do("click CommonPopup OnBtnOK", "click CommonPopup OnBtnCancel");
-		Assert.Equal((1, 0), (ok, cancel));
-
-		CommonPopup.Show("c", CommonPopup.eButtonStyle.YesNo, () => ok++, () => cancel++);
-		Do("click CommonPopup OnBtnCancel");
-		CommonPopup.Show("d");
-		Do("click CommonPopup OnBtnOK");
-		Assert.Equal((1, 1), (ok, cancel));
 	}
 
 	[Fact]

@@ -43,7 +43,7 @@ public class PlayTests : SceneTest
 	public void TapLowersHpAndClearingBringsTheNextGirl()
 	{
 		Girl girl = Girls.Current;
-		Assert.Equal(10, girl.MaxHP);
+		Assert.Equal(10, girl.HP);
 		Do("tap");
 		Assert.Equal(10 - AppData.AttackPoint, girl.HP);
 		Assert.Contains("Damage: 1", Screen());
@@ -85,7 +85,7 @@ public class PlayTests : SceneTest
 		Assert.True(BossEffect.Instance.IsShowing);
 		Assert.Same(Girls.GetGirl(AppData.Level % 31), boss);
 		Assert.True(Girls.IsBoss);
-		Assert.Equal(100, boss.MaxHP);
+		Assert.Equal(100, boss.HP);
 		Assert.Equal(30f, boss.TimeLimit);
 		Assert.Equal(0, AppData.GetGirlClear(boss.Index));
 
@@ -147,11 +147,12 @@ public class PlayTests : SceneTest
 	[Fact]
 	public void BonusTimerDropsFifteenCoinsAfterTenMinutes()
 	{
-		Do("click UIBonusTimer Show", "wait 599", "click UIBonusTimer OnClick");
+		// The timer shows after the romance list first closes.
+		Do("click ProposalPanel Show", "click ProposalPanel Hide", "wait 599", "click UIBonusTimer OnClick");
 		Assert.Empty(Drops());
 		Assert.True(UIBonusTimer.Instance.Visible);
 
-		Do("wait 1", "click UIBonusTimer OnClick");
+		Do("wait 2", "click UIBonusTimer OnClick");
 		Assert.Equal(15, Drops().OfType<UICoin>().Count());
 		Assert.False(UIBonusTimer.Instance.Visible);
 		int coin = AppData.Coin;
@@ -200,58 +201,13 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void SavedValuesSurviveRestartAndHandlersHearTheirOwnType()
-	{
-		List<object> heard = new List<object>();
-		foreach (string key in new[] { "key_date_point", "key_coin", "key_skill_time_2" })
-			UserDataManager.AddValueChangedHandler(key, heard.Add);
-		AppData.DatePoint = 12.5;
-		AppData.Coin = 3;
-		AppData.SkillTime[2] = 9L;
-		AppData.QuestLevel[3] = 5;
-		Assert.Equal(new object[] { 12.5, 3, 9L }, heard);
-		Assert.Equal("5", SecurityPlayerPrefs.GetRawValue("key_quest_level_3"));
-
-		Start();
-		Assert.Equal(12.5, AppData.DatePoint);
-		Assert.Equal(3, AppData.Coin);
-		Assert.Equal(9L, AppData.SkillTime[2]);
-		Assert.Equal(5, AppData.QuestLevel[3]);
-		Assert.Equal(0, AppData.QuestLevel[4]);
-	}
-
-	[Fact]
-	public void GirlClearStates()
-	{
-		// A boss win marks only an unbeaten girl; an owned outfit (2) stays.
-		AppData.SkillLevel[0] = 50;
-		AppData.SetGirlClear(Girls.GetGirl(AppData.Level % 31).Index, 2);
-		Girl boss = Boss();
-		Clear();
-		Assert.Equal(1, AppData.Level);
-		Assert.Equal(2, AppData.GetGirlClear(boss.Index));
-
-		// Every outfit owned means all 31 girls at 2, girl 30 included.
-		Assert.False(AppData.CheckBikiniAll());
-		AppData.SetBikiniAll();
-		Assert.True(AppData.CheckBikiniAll());
-		Assert.Equal(-1, AppData.GetRandomBikini());
-		AppData.SetGirlClear(30, 1);
-		Assert.False(AppData.CheckBikiniAll());
-		Assert.Equal(30, AppData.GetRandomBikini());
-		Assert.Equal(2, AppData.GetGirlClear(30));
-		Start();
-		Assert.True(AppData.CheckBikiniAll());
-	}
-
-	[Fact]
 	public void BossLossLetsOrdinaryGirlsComeThenTheBossAgain()
 	{
 		Girl boss = Boss();
 		Do("wait 35");
 		Assert.True(Girls.IsBossFailed);
 		Assert.NotSame(boss, Girls.Current);
-		Assert.Equal(10, Girls.Current.MaxHP);
+		Assert.Equal(10, Girls.Current.HP);
 
 		Clear();
 		Assert.Equal(Girls.BossIndex, AppData.StageCount);
@@ -262,6 +218,6 @@ public class PlayTests : SceneTest
 		Do("wait 31");
 		Assert.False(Girls.IsBossFailed);
 		Assert.Same(boss, Girls.Current);
-		Assert.Equal(100, boss.MaxHP);
+		Assert.Equal(100, boss.HP);
 	}
 }

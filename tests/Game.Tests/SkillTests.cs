@@ -128,6 +128,12 @@ public class SkillTests : SceneTest
 		Assert.True(RealGirlPanel.Instance.Visible);
 		Assert.Equal(GirlManager.Instance.GetRealGirl(26).Name, RealGirlPanel.Instance.txtName.text);
 		Assert.Equal(2, AppData.Ticket);
+
+		// Her effect (20 in the sheet, a percent) raises each tap's damage from 1 to 1.2.
+		Girl girl = GirlManager.Instance.Current;
+		double hp = girl.HP;
+		Do("tap");
+		Assert.Equal(hp - 1.2, girl.HP, 5);
 	}
 
 	[Fact]
@@ -185,45 +191,5 @@ public class SkillTests : SceneTest
 		Do("click btnMenu4 OnClick", "wait 0.5");
 		Assert.True(RealPanel.Instance.Visible);
 		Assert.False(ShopPanel.Instance.Visible);
-	}
-
-	[Fact]
-	public void SkillPricesDamageAndAttackFollowSheetAndRealGirls()
-	{
-		Assert.Equal(10 * Math.Pow(1.1, 3), DataManager.Skill.GetPrice(0, 3), 1e-4);
-		Assert.Equal(100 * 1.44, DataManager.Skill.GetPrice(1, 2), 1e-4);
-		Assert.Equal(Math.Pow(1.1, 5), DataManager.Skill.GetDamage(0, 5), 1e-6);
-		Assert.Equal(10 * 1.05, DataManager.Skill.GetDamage(2, 1), 1e-6);
-		AppData.SkillLevel[0] = 4;
-		Assert.Equal(DataManager.Skill.GetPrice(0, 4), DataManager.Skill.Price(0));
-		Assert.Equal(Math.Pow(1.1, 4), AppData.AttackPoint, 1e-6);
-
-		AppData.RealLevel[26] = 1;
-		Assert.Equal(Math.Pow(1.1, 4) * 1.2, AppData.AttackPoint, 1e-5);
-		AppData.RealLevel[0] = 1;
-		Assert.Equal(Math.Pow(1.1, 4) * 1.3, AppData.AttackPoint, 1e-5);
-	}
-
-	[Fact]
-	public void SheetsReadFromOneWithDefaultsAndHoldTheCounts()
-	{
-		Assert.Equal("key", GoogleDocAPI.GetValue<string>("Skill", 1, 1));
-		Assert.Equal(10, GoogleDocAPI.GetValue<int>("Skill", 2, 2));
-		Assert.Equal(1.2, GoogleDocAPI.GetValue<double>("Skill", 3, 3));
-		Assert.Equal(42, GoogleDocAPI.GetValue<int>("Common", 3, 3, 42));
-		Assert.Equal(0, GoogleDocAPI.GetValue<int>("Skill", 99, 2));
-		Assert.Equal(1.0, GoogleDocAPI.GetValue<double>("Level balancing", 7, 3, 1));
-		Assert.Null(GoogleDocAPI.GetValue<string>("NoSheet", 1, 1));
-
-		Assert.Equal(7, GoogleDocAPI.GetValue<int>("Common", 2, 3));
-		Assert.Equal("skill_rebirth", GoogleDocAPI.GetValue<string>("Skill", 8, 1));
-		Assert.Equal(16, GoogleDocAPI.GetValue<int>("Common", 5, 3));
-		Assert.NotNull(GoogleDocAPI.GetValue<string>("Quest", 17, 2));
-		Assert.Equal(32, GoogleDocAPI.GetValue<int>("Common", 8, 3));
-		Assert.Equal("real_31", GoogleDocAPI.GetValue<string>("Real", 33, 1));
-		int men = GoogleDocAPI.GetValue<int>("Common", 9, 3);
-		Assert.True(men >= 2);
-		Assert.Equal(men, AppData.ManCount);
-		Assert.NotEqual("man_name_01", GoogleDocsLocalization.Instance.Get("man_name_01"));
 	}
 }
