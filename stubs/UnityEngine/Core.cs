@@ -75,7 +75,7 @@ namespace UnityEngine
 			UpdateActive();
 		}
 
-		/// <summary>Recomputes activeInHierarchy for this subtree and runs Awake/OnEnable/OnDisable.</summary>
+		/// <summary>Recomputes activeInHierarchy for this subtree and runs Awake on first activation.</summary>
 		internal void UpdateActive()
 		{
 			var p = transform.parent;
