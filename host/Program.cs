@@ -122,9 +122,11 @@ public static class Program
 		}
 
 		List<object> targets = new List<object>();
+		if (go == null)
+			targets.Add(null);
 		for (Transform tm = go != null ? go.transform : null; tm != null; tm = tm.parent)
 			targets.AddRange(tm.gameObject.GetComponents<Component>());
-		foreach (object c in go != null ? targets : new List<object> { null })
+		foreach (object c in targets)
 			foreach (MethodInfo m in (c != null ? c.GetType() : type).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 			{
 				ParameterInfo[] p = m.GetParameters();

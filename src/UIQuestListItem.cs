@@ -97,17 +97,7 @@ public class UIQuestListItem : UIListItem {
 
             // After the level rises, the reward, target and stars are redrawn for the new level.
             Level++;
-            reward = GoogleDocAPI.GetValue<int>("Quest", Index + 2, 6 + Level * 2);
-            txtReward.text = reward.ToString("N0");
-            count = GoogleDocAPI.GetValue<float>("Quest", Index + 2, 5 + 2 * (Level >= 5 ? 4 : Level));
-            for (int i = 0; i < Level; i++) {
-                stars[i].overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", "star_gold");
-            }
-            if (Index == 1) {
-                txtName.text = string.Format(nameFormat, Utils.ToMetricPrefixString(count));
-            } else {
-                txtName.text = string.Format(nameFormat, count);
-            }
+            Refresh();
 
             // The panel-wide badge is recomputed from all quests after this claim.
             GamePanel.Instance.imgQuestNew.SetActive(QuestPanel.Instance.CheckNew());
