@@ -46,6 +46,11 @@ public class GamePanel : BasePanel
 		UserDataManager.AddValueChangedHandler("key_coin", (value) => { UpdateInfo(); });
 		UserDataManager.AddValueChangedHandler("key_gem", (value) => { UpdateInfo(); });
 		UserDataManager.AddValueChangedHandler("key_ticket", (value) => { UpdateInfo(); });
+		// Skill rows and the quest mark follow the values they read as play changes them.
+		UserDataManager.AddValueChangedHandler("key_date_point", (value) => { SkillPanel.Instance.CheckNew(); });
+		foreach (string key in new[] { "key_date_count", "key_total_date_point", "key_level", "key_gift_level_up", "key_note_count", "key_total_gem",
+			"key_real_count", "key_rebirth", "key_share", "key_review", "key_quest_link", "key_skill_count_1", "key_skill_count_2", "key_skill_count_3", "key_skill_count_4" })
+			UserDataManager.AddValueChangedHandler(key, (value) => { imgQuestNew.SetActive(QuestPanel.Instance.CheckNew()); });
 	}
 
 	protected override void Start()

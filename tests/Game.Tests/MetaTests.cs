@@ -69,6 +69,17 @@ public class MetaTests : SceneTest
 		AppData.Level = 49;
 		Do("click UIQuestListItem(Clone)#2 Reward");
 		Assert.Equal(5 + 10, AppData.Coin);
+
+		// With quest 15 done (max level 1), the HUD's mark shows once play reaches a target: the tenth date.
+		AppData.Level = 0;
+		AppData.QuestLevel[15] = 1;
+		AppData.DateCount = 9;
+		Start();
+		Assert.False(GamePanel.Instance.imgQuestNew.activeSelf);
+		for (int i = 0; i < 300 && AppData.DateCount == 9; i++)
+			Do("tap");
+		Assert.Equal(10, AppData.DateCount);
+		Assert.True(GamePanel.Instance.imgQuestNew.activeSelf);
 	}
 
 	[Fact]

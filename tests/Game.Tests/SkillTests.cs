@@ -34,13 +34,15 @@ public class SkillTests : SceneTest
 	[Fact]
 	public void SkillListUpgradesSpendLovePointsAndEndTutorial()
 	{
-		AppData.DatePoint = 1e7;
-		Do("click btnMenu0 OnClick", "wait 0.5");
+		Do("click btnMenu0 OnClick", "wait 0.5", "click btnUpgrade0#1 Upgrade");
 		Assert.True(SkillPanel.Instance.Visible);
 		Assert.True(SkillPanel.Instance.hand.gameObject.activeInHierarchy);
 		Assert.False(Rows()[1].gameObject.activeSelf);
+		Assert.Equal(0, AppData.SkillLevel[0]);
 
-		Do("click " + ROW + "0 Upgrade");
+		// Love points rising with the list open enable the row's button.
+		AppData.DatePoint = 1e7;
+		Do("click btnUpgrade0#1 Upgrade");
 		Assert.Equal(1, AppData.SkillLevel[0]);
 		Assert.Equal(1e7 - 10, AppData.DatePoint, 1e-6);
 		Assert.False(SkillPanel.Instance.hand.gameObject.activeInHierarchy);
