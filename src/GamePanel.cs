@@ -110,7 +110,6 @@ public class GamePanel : BasePanel
 		{
 			AppData.DatePoint += reward;
 			AppData.NoteCount++;
-			imgQuestNew.SetActive(QuestPanel.Instance.CheckNew());
 		}).Show(string.Format("LOVE POINT\n{0}", Utils.ToMetricPrefixString(reward)));
 	}
 
