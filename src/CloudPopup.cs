@@ -50,8 +50,8 @@ public class CloudPopup : BasePopup
 	{
 		base.Awake();
 		Instance = this;
-		// Registered once in Awake and never removed, so a loaded snapshot is applied whenever
-		// this popup exists.
+		// Registered once in Awake and never removed; a loaded snapshot is applied while a load
+		// started by OnBtnLoad is running.
 		GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
 	}
 	#endregion
@@ -71,6 +71,7 @@ public class CloudPopup : BasePopup
 		// false and the dots keep running.
 		base.StartCoroutine(this.AnimCheckData());
 		this.btnLoad.interactable = false;
+		this.btnSave.interactable = true;
 	}
 
 	public void OnBtnSave()
@@ -181,7 +182,8 @@ public class CloudPopup : BasePopup
 
 	void ActionGameSaveLoaded(GP_SpanshotLoadResult result)
 	{
-		if (result.isSuccess)
+		// A load canceled by closing the popup is not applied.
+		if (result.isSuccess && this.dataLoading)
 		{
 			txtLastSaved.text = result.Snapshot.meta.LastModifiedTimestamp.ToString();
 			data = result.Snapshot.stringData;
@@ -220,6 +222,7 @@ public class CloudPopup : BasePopup
 
 		GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
 		SA_Singleton<GooglePlaySavedGamesManager>.instance.CreateNewSnapshot(currentSaveName, description, Screenshot, data, UserDataManager.PlayTime * 1000);
+		Destroy(Screenshot);
 	}
 
 	void ActionGameSaveResult(GP_SpanshotLoadResult result)
@@ -260,12 +263,18 @@ public class CloudPopup : BasePopup
 			if (updatedMeta != null)
 			{
 				SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadSpanshotByName(updatedMeta.Title);
+				return;
 			}
 		}
 		else
 		{
 			
 		}
+
+		// Nothing to load: the loading ends and the buttons come back.
+		this.dataLoading = false;
+		this.btnLoad.interactable = this.dataChecked;
+		this.btnSave.interactable = true;
 	}
 
 	void CheckSave(GooglePlayResult res)

@@ -202,8 +202,8 @@ public class DevPanel : ListPanel<UIOptionListItem>
             }
             break;
 	    case 17:
-            // Unlike option 36 this step has no lower bound check.
-            AppData.Level -= 1;
+            // Stops at level 0, the first level.
+            AppData.Level = Mathf.Max(0, AppData.Level - 1);
 	        break;
 	    case 18:
 	        Application.CaptureScreenshot("screenshot.png");

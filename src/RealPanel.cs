@@ -41,7 +41,7 @@ public class RealPanel : ListPanel<UIRealListItem>
         base.Awake();
 
         RealPanel.Instance = this;
-        UserDataManager.AddValueChangedHandler("key_gem", (value) => { txtGem.text = value.ToString(); });
+        UserDataManager.AddValueChangedHandler("key_gem", (value) => { txtGem.text = AppData.Gem.ToString("N0"); });
         txtGem.text = AppData.Gem.ToString("N0");
     }
 

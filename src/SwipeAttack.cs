@@ -88,6 +88,7 @@ public class SwipeAttack : BaseAttack
         }
         else
         {
+            posEnd = tm.position;
             restore = 1f;
         }
     }

@@ -64,6 +64,7 @@ public class TalkPanel : BasePanel {
             group.alpha = time / DURATION;
         }
 
+        tm.localPosition = pos;
         EndShow();
     }
 

@@ -104,7 +104,7 @@ public class TapAttack : BaseAttack
 
         if (SkillManager.Instance.IsActivated((int)SkillManager.Skill.KissingPower))
         {
-          HeartPool.Instance.Spawn((AppData.AttackPoint) * DataManager.Skill.Damage((int)SkillManager.Skill.Obsession) * 0.01f * (1f+GirlManager.Instance.GetRealGirlEffect((int)RealGirl.Ability.KissAttack)));
+          HeartPool.Instance.Spawn((AppData.AttackPoint) * DataManager.Skill.Damage((int)SkillManager.Skill.KissingPower + 1) * 0.01f * (1f+GirlManager.Instance.GetRealGirlEffect((int)RealGirl.Ability.KissAttack)));
 
             EffectManager.Instance.Effect(EffectManager.eType.SkillKiss);
         }

@@ -525,7 +525,7 @@ public class TripPanel : BasePanel
         {
             yield return new WaitForFixedUpdate();
             var t = time / duration;
-            pos.x = Mathf.Lerp(pos.x, -10f, t);
+            pos.x = Mathf.Lerp(imgGiftBox[0].transform.localPosition.x, -10f, t);
             imgGiftBox[0].transform.localPosition = pos;
             // Box 2 mirrors box 0 across the centre line.
             pos.x *= -1;

@@ -150,11 +150,10 @@ public class UISkillButton : MonoBehaviour
         if (curCooltime < Cooltime)
             return;
 
-        curCooltime = 0;
-        Debug.Log(curCooltime);
-
         if (Skill())
         {
+            curCooltime = 0;
+            Debug.Log(curCooltime);
             AppData.SkillTime[index] = TimeManager.CurrentTime;
             AppData.AddSkillCount(index);
             duration = Duration;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
@@ -219,11 +220,22 @@ public class DateTests : SceneTest
 		Assert.Equal(10, trip.Count);
 		Assert.False(trip.btnFailed.activeSelf);
 
+		// The outer boxes sit in their slots, x -225 and 225; box 0 keeps to the left while they
+		// shuffle (the middle phase jitters all three within 20).
+		trip.imgGiftBox[0].transform.localPosition = new Vector3(-225f, 0f, 0f);
+		trip.imgGiftBox[2].transform.localPosition = new Vector3(225f, 0f, 0f);
 		foreach (UITripCell c in hidden)
 			Do("click " + c.name + " Open");
 		Assert.True(trip.items.All(i => i.Clear));
 		Assert.True(trip.btnGift.activeSelf);
-		Do("wait 6", "click TripPanel OnBtnGift 2", "wait 3");
+		float right = float.MinValue;
+		for (int i = 0; i < 300; i++)
+		{
+			EngineHost.Run(0.02f, 0.02f);
+			right = System.Math.Max(right, trip.imgGiftBox[0].transform.localPosition.x);
+		}
+		Assert.InRange(right, -20f, 20f);
+		Do("click TripPanel OnBtnGift 2", "wait 3");
 		Assert.True(trip.reward.activeSelf);
 
 		string shown = trip.txtGift[2].text;

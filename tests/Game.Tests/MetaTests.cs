@@ -124,11 +124,19 @@ public class MetaTests : SceneTest
 	[Fact]
 	public void CloudSaveThenLoadRestoresNewestSnapshot()
 	{
+		// With no snapshot, a load ends and gives the save button back.
+		Do("click CloudPopup Show", "click CloudPopup OnBtnLoad", "wait 1");
+		Assert.False(CloudPopup.Instance.Loading);
+		Assert.True(CloudPopup.Instance.btnSave.interactable);
+
 		AppData.Coin = 42;
 		Do("click CloudPopup Show", "click CloudPopup OnBtnSave", "wait 2");
 		AppData.Coin = 77;
 		Do("click CloudPopup OnBtnSave", "wait 2");
 		Assert.Equal(2, Directory.GetFiles(GooglePlaySavedGamesManager.Folder, "*.snapshot").Length);
+		// A load canceled by closing leaves the save button usable on the next open.
+		Do("click CloudPopup OnBtnLoad", "click CloudPopup OnBtnCancel", "click CloudPopup Show");
+		Assert.True(CloudPopup.Instance.btnSave.interactable);
 
 		AppData.Coin = 1;
 		Do("click CloudPopup OnBtnLoad", "wait 2");

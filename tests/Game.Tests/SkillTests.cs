@@ -21,9 +21,10 @@ public class SkillTests : SceneTest
 		Start();
 	}
 
+	/// <summary>Hearts a tap drops under Kissing power at level 1: 1 LP per tap times its 10.5%.</summary>
 	static int KissHearts()
 	{
-		return HeartPool.Instance.GetComponentsInChildren<UIHeart>().Count(h => Math.Abs(h.DatePoint - 0.01) < 1e-9);
+		return HeartPool.Instance.GetComponentsInChildren<UIHeart>().Count(h => Math.Abs(h.DatePoint - 0.105) < 1e-6);
 	}
 
 	static double Sum(int from, int count)
@@ -94,6 +95,12 @@ public class SkillTests : SceneTest
 		Assert.Equal(hearts + 1, KissHearts());
 
 		Do("click btnSkill0 ResetCooltime", "wait 0.2", "click btnSkill0 OnBtnSkill");
+		Assert.True(SkillManager.Instance.IsActivated(0));
+
+		// A press refused while the skill still runs keeps the reset cooldown.
+		Do("click btnSkill0 ResetCooltime", "wait 0.2", "click btnSkill0 OnBtnSkill", "wait 31");
+		Assert.False(SkillManager.Instance.IsActivated(0));
+		Do("click btnSkill0 OnBtnSkill");
 		Assert.True(SkillManager.Instance.IsActivated(0));
 	}
 
