@@ -681,6 +681,9 @@ public class HighLowPanel : BasePanel
 
         if (successCount == 4)
         {
+            // The ad bonus starts off again, as in OnBtnBack.
+            watchAdBonus = false;
+            btnAdBonus.interactable = AdsManager.Instance.IsAvailable();
             txtReward.text = string.Format("LOVE POINT\n{0}\n", Utils.ToMetricPrefixString(Reward));
             txtAdBonus.text = string.Format(GoogleDocsLocalization.Instance.Get("romance_ad_bonus"), Utils.ToMetricPrefixString(bonusPoint * 0.01f));
             panelReward.SetActive(true);
