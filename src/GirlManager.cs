@@ -268,7 +268,7 @@ public class GirlManager : MonoBehaviour
 	/// 보스 등장
 	/// </summary>
 	public void ShowBoss() {
-		SoundManager.Instance.Play("laugh{0:00}", BOSS_INDEX, 12);
+		SoundManager.Instance.Play("laugh{0:00}", 10, 12);
 		BossEffect.Instance.Show();
 
 		// The boss cycles through the first 31 girls by level. For example, level 40 gives

@@ -138,8 +138,8 @@ public class TripPanel : BasePanel
     public override void Show()
     {
         base.Show();
-        // Each trip starts with 10 tries. REWARD_COIN is used here as the try count.
-        Count = REWARD_COIN;
+        // Each trip starts with 10 tries.
+        Count = 10;
 
         btnGift.SetActive(false);
         btnFailed.SetActive(false);
@@ -670,13 +670,12 @@ public class TripPanel : BasePanel
 
     public void OnBtnCoin()
     {
-        // The coin cost and the tries granted are both 5, taken from BONUS_COIN.
-        if (AppData.Coin < BONUS_COIN)
+        if (AppData.Coin < BONUS_COIN_PRICE)
         {
             UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), 3f);
             return;
         }
-        AppData.Coin -= BONUS_COIN;
+        AppData.Coin -= BONUS_COIN_PRICE;
         AddCount(BONUS_COIN);
         SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Trip", "Coin", UserDataManager.SelectedGirl.ToString(), 
             UserDataManager.PlayTime, "Bikini", girlClear.ToString());
