@@ -227,7 +227,7 @@ public class HighLowPanel : BasePanel
             // passed, counted down on the button.
             if (UserDataManager.SelectedGirl == 30 && girlClear == 1)
             {
-                long point = 4140 - AppData.UpdatePlayTime151026;
+                long point = UINewGirlTimer.INTERVAL - AppData.UpdatePlayTime151026;
                 if (point <= 0)
                 {
                     AppData.SetGirlClear(30, 2);
@@ -951,7 +951,7 @@ public class HighLowPanel : BasePanel
 
     public void OnBtnTicket()
     {
-        if (AppData.Ticket < 1)
+        if (AppData.Ticket < BONUS_TICKET_PRICE)
         {
             UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_ticket"), 3.0f);
             ShopPanel.Instance.Show();

@@ -94,7 +94,7 @@ public class UIBonusTimer : MonoBehaviour
 				HeartPool.Instance.Spawn(typeof(UICoin));
 			}
 
-			AppData.SetTutorial(14, true);
+			AppData.SetTutorial((int)AppData.eTutorial.FirstPlayReward, true);
 			UIMessage.Instance.ShowLocalizedText("time_bonus_after_message", 3.0f);
 			GamePanel.Instance.hands[7].SetActive(true);
 		}

@@ -52,7 +52,7 @@ public class UIShopListItem : UIListItem {
                 break;
             case eItem.Obsession:
                 // The buy button is hidden while skill 5 is active.
-                btnBuy.gameObject.SetActive(!SkillManager.Instance.IsActivated(5));
+                btnBuy.gameObject.SetActive(!SkillManager.Instance.IsActivated((int)SkillManager.Skill.ItemObsession));
                 break;
             case eItem.SkillReset:
                 txtName.text = string.Format(GoogleDocsLocalization.Instance.Get("shop_skill"), ShopPanel.Value[Index]);
@@ -112,10 +112,10 @@ public class UIShopListItem : UIListItem {
                 break;
             case eItem.Obsession:
                 // While skill 5 is active this does nothing and shows no message.
-                if (!SkillManager.Instance.IsActivated(5)) {
+                if (!SkillManager.Instance.IsActivated((int)SkillManager.Skill.ItemObsession)) {
                     if (AppData.Coin >= ShopPanel.Price[Index]) {
                         AppData.Coin -= ShopPanel.Price[Index];
-                        SkillManager.Instance.SkillStart(5);
+                        SkillManager.Instance.SkillStart((int)SkillManager.Skill.ItemObsession);
                         UIMessage.Instance.ShowLocalizedText("bought");
                         Refresh();
                         IgaworksManager.Retention("Store", "Buy");

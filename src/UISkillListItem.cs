@@ -75,8 +75,8 @@ public class UISkillListItem : UIListItem
 
 		// Backgrounds alternate by row parity.
 		imgBackground.overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", string.Format("list_background_{0}", index % 2));
-        imgIcon.overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", index == 6 ? "skill_icon_0" : string.Format("skill_icon_{0}", index));
-        imgLight.SetActive(index == 6);
+        imgIcon.overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", index == SKILL_REBIRTH ? "skill_icon_0" : string.Format("skill_icon_{0}", index));
+        imgLight.SetActive(index == SKILL_REBIRTH);
 
         UpdateName();
         Refresh();
@@ -91,9 +91,9 @@ public class UISkillListItem : UIListItem
 
     public override void Refresh()
     {
-        ((RectTransform)txtDesc.transform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Index == 6 ? 63f : 33f);
+        ((RectTransform)txtDesc.transform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Index == SKILL_REBIRTH ? 63f : 33f);
         // Shows damage at the current level, or at level 1 while the skill is still locked.
-        txtDesc.text = Index == 6 ? GoogleDocsLocalization.Instance.Get("skill_rebirth_desc") : string.Format(GoogleDocsLocalization.Instance.Get(string.Format("{0}_desc", SkillManager.SKILL_NAME[Index])), DataManager.Skill.GetDamage(Index, AppData.SkillLevel[Index] + (Level > 0 ? 0 : 1)).ToMetricPrefixString());
+        txtDesc.text = Index == SKILL_REBIRTH ? GoogleDocsLocalization.Instance.Get("skill_rebirth_desc") : string.Format(GoogleDocsLocalization.Instance.Get(string.Format("{0}_desc", SkillManager.SKILL_NAME[Index])), DataManager.Skill.GetDamage(Index, AppData.SkillLevel[Index] + (Level > 0 ? 0 : 1)).ToMetricPrefixString());
         
         if (AppData.SkillLevel[0] >= SkillManager.SKILL_LEVEL_LIMIT[Index])
         {
@@ -130,12 +130,12 @@ public class UISkillListItem : UIListItem
             else
             {
                 txtLevel.text = string.Empty;
-                txtUpgrade.text = Index == 6 ? GoogleDocsLocalization.Instance.Get("rebirth") : GoogleDocsLocalization.Instance.Get("unlock");
+                txtUpgrade.text = Index == SKILL_REBIRTH ? GoogleDocsLocalization.Instance.Get("rebirth") : GoogleDocsLocalization.Instance.Get("unlock");
                 txtEffect.text = string.Empty;
             }
 
             // The rebirth row is always clickable; it opens a popup instead of buying.
-            btnUpgrade[0].interactable = Index == 6 || ((Index == 0 || AppData.SkillLevel[Index - 1] > 0) && AppData.DatePoint >= Price);
+            btnUpgrade[0].interactable = Index == SKILL_REBIRTH || ((Index == 0 || AppData.SkillLevel[Index - 1] > 0) && AppData.DatePoint >= Price);
         }
         else
         {
@@ -151,7 +151,7 @@ public class UISkillListItem : UIListItem
 
     public void Upgrade()
     {
-        if (Index == 6)
+        if (Index == SKILL_REBIRTH)
         {
             RebirthPopup.Instance.Show();
             return;
@@ -244,7 +244,7 @@ public class UISkillListItem : UIListItem
     public bool CheckNew(object point)
     {
         if (AppData.SkillLevel[0] >= SkillManager.SKILL_LEVEL_LIMIT[Index])
-            btnUpgrade[0].interactable = Index == 6 || ((Index == 0 || AppData.SkillLevel[Index - 1] > 0) && (double)point >= Price);
+            btnUpgrade[0].interactable = Index == SKILL_REBIRTH || ((Index == 0 || AppData.SkillLevel[Index - 1] > 0) && (double)point >= Price);
         else
             btnUpgrade[0].interactable = false;
 
