@@ -124,7 +124,7 @@ public class CloudPopup : BasePopup
 			GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded -= ActionAvailableGameSavesLoaded;
 			this.dataLoading = false;
 
-			UIMessage.Instance.ShowLocalizedText("message_canceled", 3.0f);
+			UIMessage.Instance.ShowLocalizedText("message_canceled", UIMessage.SHOW_TIME);
 		}
 
 		base.Close();
@@ -234,11 +234,11 @@ public class CloudPopup : BasePopup
 
 		if (result.isSuccess)
 		{
-			UIMessage.Instance.ShowLocalizedText("save_success", 3.0f);
+			UIMessage.Instance.ShowLocalizedText("save_success", UIMessage.SHOW_TIME);
 		}
 		else
 		{
-			UIMessage.Instance.ShowLocalizedText("save_failed", 3.0f);
+			UIMessage.Instance.ShowLocalizedText("save_failed", UIMessage.SHOW_TIME);
 		}
 	}
 

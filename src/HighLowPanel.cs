@@ -342,7 +342,7 @@ public class HighLowPanel : BasePanel
                 Utils.ToMetricPrefixString(bonusPoint * BonusRatePrev),
                 Utils.ToMetricPrefixString(bonusPoint * BonusRate));
 
-            UIMessage.Instance.ShowLocalizedText("trip_start_message", 3.0f);
+            UIMessage.Instance.ShowLocalizedText("trip_start_message", UIMessage.SHOW_TIME);
         }
 
         gaugeUpgrade.Gauge = AppData.HighLowUpgrade;
@@ -666,7 +666,7 @@ public class HighLowPanel : BasePanel
                 );
             }
 
-            UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get(successCount == 1 ? "trip_success" : "trip_success_cont"), successCount), 3.0f);
+            UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get(successCount == 1 ? "trip_success" : "trip_success_cont"), successCount), UIMessage.SHOW_TIME);
         }
         else
         {
@@ -676,7 +676,7 @@ public class HighLowPanel : BasePanel
                 Utils.ToMetricPrefixString(bonusPoint * BonusRatePrev),
                 Utils.ToMetricPrefixString(bonusPoint * BonusRate));
 
-            UIMessage.Instance.ShowLocalizedText("trip_failed", 3.0f);
+            UIMessage.Instance.ShowLocalizedText("trip_failed", UIMessage.SHOW_TIME);
         }
 
         if (successCount == 4)
@@ -786,7 +786,7 @@ public class HighLowPanel : BasePanel
     {
         if (AppData.Coin < BONUS_COIN_PRICE)
         {
-            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), 3.0f);
+            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), UIMessage.SHOW_TIME);
             ShopPanel.Instance.Show();
             return;
         }
@@ -846,7 +846,7 @@ public class HighLowPanel : BasePanel
             {
                 if (UserDataManager.SelectedGirl == 30)
                 {
-                    UIMessage.Instance.ShowLocalizedText("message_69mins_bonus", 3.0f);
+                    UIMessage.Instance.ShowLocalizedText("message_69mins_bonus", UIMessage.SHOW_TIME);
                 }
             }
         }
@@ -892,7 +892,7 @@ public class HighLowPanel : BasePanel
                 // popup is open.
                 if (AppData.Coin < UpgradePrice)
                 {
-                    UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), 3.0f);
+                    UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), UIMessage.SHOW_TIME);
                     ShopPanel.Instance.Show();
                     return;
                 }
@@ -900,7 +900,7 @@ public class HighLowPanel : BasePanel
                 AppData.Coin -= UpgradePrice;
                 AppData.HighLowUpgrade++;
                 gaugeUpgrade.Gauge = AppData.HighLowUpgrade;
-                UIMessage.Instance.ShowLocalizedText("bought", 3.0f);
+                UIMessage.Instance.ShowLocalizedText("bought", UIMessage.SHOW_TIME);
 
                 // Ad popcorn Retention, first time experience
                 IgaworksManager.Retention("Trip", "Upgrade");
@@ -933,7 +933,7 @@ public class HighLowPanel : BasePanel
         }
         else
         {
-            UIMessage.Instance.ShowLocalizedText("not_enough_ticket", 3.0f);
+            UIMessage.Instance.ShowLocalizedText("not_enough_ticket", UIMessage.SHOW_TIME);
         }
     }
 
@@ -953,7 +953,7 @@ public class HighLowPanel : BasePanel
     {
         if (AppData.Ticket < BONUS_TICKET_PRICE)
         {
-            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_ticket"), 3.0f);
+            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_ticket"), UIMessage.SHOW_TIME);
             ShopPanel.Instance.Show();
             return;
         }

@@ -256,7 +256,7 @@ public class TripPanel : BasePanel
         // The tutorial message is shown once and then flagged so it does not repeat.
         if (!AppData.GetTutorial(12))
         {
-            UIMessage.Instance.ShowLocalizedText("romance_puzzle_desc", 3);
+            UIMessage.Instance.ShowLocalizedText("romance_puzzle_desc", UIMessage.SHOW_TIME);
             AppData.SetTutorial(12, true);
         }
 
@@ -427,7 +427,7 @@ public class TripPanel : BasePanel
 
             if (!AdsManager.Instance.IsAvailable())
             {
-                UIMessage.Instance.ShowLocalizedText("no_ads_count", 3);
+                UIMessage.Instance.ShowLocalizedText("no_ads_count", UIMessage.SHOW_TIME);
             }
         }
     }
@@ -672,7 +672,7 @@ public class TripPanel : BasePanel
     {
         if (AppData.Coin < BONUS_COIN_PRICE)
         {
-            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), 3f);
+            UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("not_enough_coin"), UIMessage.SHOW_TIME);
             return;
         }
         AppData.Coin -= BONUS_COIN_PRICE;

@@ -137,7 +137,7 @@ public class UIAttendanceItem : MonoBehaviour
 				// Bikini shows its own message, so msg stays empty and the generic reward message
 				// is skipped.
 				int index = AppData.GetRandomBikini();
-				UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get("get_bikini"), GoogleDocsLocalization.Instance.Get(string.Format("girl_{0:00}", index))), 3.0f);
+				UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get("get_bikini"), GoogleDocsLocalization.Instance.Get(string.Format("girl_{0:00}", index))), UIMessage.SHOW_TIME);
 				break;
 			case eReward.Coin:
 				msg = "noti_coin_reward";
@@ -155,7 +155,7 @@ public class UIAttendanceItem : MonoBehaviour
 
 		if (msg.Length > 0)
 		{
-			UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get(msg), count), 3.0f);
+			UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get(msg), count), UIMessage.SHOW_TIME);
 		}
 
 		AppData.BonusLastDate = TimeManager.GetDate(TimeManager.CurrentTime, true);

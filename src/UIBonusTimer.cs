@@ -61,7 +61,7 @@ public class UIBonusTimer : MonoBehaviour
 		// Tip appears once per component lifetime, at the halfway point (5 minutes).
 		if(showTip && barTimer.value > 0.5f)
 		{
-			UIMessage.Instance.ShowLocalizedText("time_bonus_desc", 3.0f);
+			UIMessage.Instance.ShowLocalizedText("time_bonus_desc", UIMessage.SHOW_TIME);
 			showTip = false;
 		}
 	}
@@ -95,7 +95,7 @@ public class UIBonusTimer : MonoBehaviour
 			}
 
 			AppData.SetTutorial((int)AppData.eTutorial.FirstPlayReward, true);
-			UIMessage.Instance.ShowLocalizedText("time_bonus_after_message", 3.0f);
+			UIMessage.Instance.ShowLocalizedText("time_bonus_after_message", UIMessage.SHOW_TIME);
 			GamePanel.Instance.hands[7].SetActive(true);
 		}
 	}

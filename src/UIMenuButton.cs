@@ -20,7 +20,7 @@ public class UIMenuButton : MonoBehaviour {
                 // Gift stays locked only while the first item is unbought and date points cannot
                 // yet cover its price.
                 if (AppData.ItemLevel[0] == 0 && AppData.DatePoint < DataManager.Item.Price(0)) {
-                    UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("gift_level_not_reach"), 3f);
+                    UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("gift_level_not_reach"), UIMessage.SHOW_TIME);
                 } else {
                     GamePanel.Instance.Show(GiftPanel.Instance);
                 }
@@ -32,7 +32,7 @@ public class UIMenuButton : MonoBehaviour {
                     imgNew.SetActive(false);
                     GamePanel.Instance.Show(ProposalPanel.Instance);
                 } else {
-                    UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get("romance_level_not_reach"), 5), 3f);
+                    UIMessage.Instance.Show(string.Format(GoogleDocsLocalization.Instance.Get("romance_level_not_reach"), 5), UIMessage.SHOW_TIME);
                 }
                 break;
             case 3:

@@ -27,7 +27,7 @@ public class UIMessage : MonoBehaviour {
     /// Idle. During the wait the timer restarts. During fade-out the state flips to FadeIn, so the
     /// running loop draws fade-in alpha for its remaining time and then starts a new wait.
     /// </summary>
-    public void Show(string message, float duration = 3f) {
+    public void Show(string message, float duration = SHOW_TIME) {
         txtMessage.text = message;
         this.duration = duration;
         switch (state) {
@@ -45,7 +45,7 @@ public class UIMessage : MonoBehaviour {
         }
     }
 
-    public void ShowLocalizedText(string key, float duration = 3f) {
+    public void ShowLocalizedText(string key, float duration = SHOW_TIME) {
         Show(GoogleDocsLocalization.Instance.Get(key), duration);
     }
 
