@@ -191,8 +191,8 @@ public class AdsManager : MonoBehaviour
 			SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Ads", ADS[Index], AppData.Level.ToString());
 
 			TapjoyUnity.Tapjoy.TrackEvent("Ads", ADS[Index], AppData.AdsCount.ToString(), string.Empty,
-				"Level", (long)AppData.Level,
-				"Rebirth", (long)AppData.Rebirth,
+				"Level", AppData.Level,
+				"Rebirth", AppData.Rebirth,
 				null, 0L);
 #endif
         }

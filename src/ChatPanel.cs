@@ -51,7 +51,7 @@ public class ChatPanel : BasePanel
 	{
 		// Appends the new line after the existing text, so messages read oldest first with the
 		// sender shown in cyan.
-		txtChat.text = string.Format("{2}<color=#66ffff>{0}: </color> {1}\n", new object[] { sender, message, txtChat.text });
+		txtChat.text = string.Format("{2}<color=#66ffff>{0}: </color> {1}\n", sender, message, txtChat.text);
 	}
 
 	void ScrollToBottom()

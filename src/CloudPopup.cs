@@ -101,7 +101,6 @@ public class CloudPopup : BasePopup
 	{
 		this.btnLoad.interactable = false;
 		this.btnSave.interactable = false;
-		string[] keys = AppData.Keys.ToArray();
 
 		GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
 		SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadAvailableSavedGames();

@@ -108,7 +108,7 @@ public class DevPanel : ListPanel<UIOptionListItem>
 
 	public override void UpdateCell(int index)
 	{
-		cells[index].UpdateData( index, OPTION[index], new UIOptionListItem.OnOptionHandler(OnOptionHandler));
+		cells[index].UpdateData( index, OPTION[index], OnOptionHandler);
 	}
 
 	protected override void Awake()

@@ -218,7 +218,7 @@ public class GirlManager : MonoBehaviour
 				IgaworksManager.FirstTimeExperience("Game", "Boss");
 
 				SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Game", "Boss", "" + AppData.Level);
-				TapjoyUnity.Tapjoy.TrackEvent("Game", "Boss", "", "", "Level", (long)AppData.Level, "Rebirth", (long)AppData.Rebirth, null, 0L);
+				TapjoyUnity.Tapjoy.TrackEvent("Game", "Boss", "", "", "Level", AppData.Level, "Rebirth", AppData.Rebirth, null, 0L);
 			}
 			// While a boss failure is pending, the stage count stays frozen at BossIndex.
 			if (!this.IsBossFailed) { // 보스 실패 아닌 경우

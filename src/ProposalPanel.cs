@@ -152,7 +152,7 @@ public class ProposalPanel : ListPanel<UIGirlThumbListItem>
 
         TapjoyUnity.Tapjoy.TrackEvent("Romance", "Go",
             UserDataManager.SelectedGirl.ToString(), AppData.GetGirlClear(UserDataManager.SelectedGirl).ToString(),
-            "Level", (long)AppData.Level, "Rebirth", (long)AppData.Rebirth, null, 0L);
+            "Level", AppData.Level, "Rebirth", AppData.Rebirth, null, 0L);
 
         HighLowPanel.Instance.Show();
         AdsManager.Instance.ShowInterstitial(AdsManager.eInterstitialInterval.Count);

@@ -127,7 +127,7 @@ public class RealPanel : ListPanel<UIRealListItem>
         SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Real", "Buy", AppData.Level.ToString());
 
         TapjoyUnity.Tapjoy.TrackEvent("Real", "Buy", next.ToString(), string.Empty,
-            "Level", (long)AppData.Level, "Rebirth", (long)AppData.Rebirth, "Diamond", (long)AppData.Gem);
+            "Level", AppData.Level, "Rebirth", AppData.Rebirth, "Diamond", AppData.Gem);
 
         // A save is queued after the gems are spent and the girl is added.
         CloudSaveManager.Instance.Save(0.75f);

@@ -26,7 +26,7 @@ public class UIDatePoint : MonoBehaviour
 
 		lastDatePoint = AppData.DatePoint;
 
-		UserDataManager.AddValueChangedHandler("key_date_point", new UserDataManager.OnValueChanged(delegate(object value)
+		UserDataManager.AddValueChangedHandler("key_date_point", delegate(object value)
 		{
 			double currentDatePoint = (double)value;
 			Refresh(currentDatePoint);
@@ -40,7 +40,7 @@ public class UIDatePoint : MonoBehaviour
 
 			// Stores the balance that the next change is measured against.
 			lastDatePoint = AppData.DatePoint;
-		}));
+		});
 
 		Refresh(AppData.DatePoint);
 	}

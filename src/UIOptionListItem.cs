@@ -19,7 +19,7 @@ public class UIOptionListItem : UIListItem {
         base.UpdateData(index);
         txtName.text = GoogleDocsLocalization.Instance.Get(menu);
         txtDesc.text = GoogleDocsLocalization.Instance.Get(menu + "_desc");
-        imgIcon.overrideSprite = ResourceCache.Load<Sprite>(string.Format("Atlas/{0}", "AtlasUI"), string.Format("icon_{0}", menu));
+        imgIcon.overrideSprite = ResourceCache.Load<Sprite>("Atlas/AtlasUI", string.Format("icon_{0}", menu));
         imgIcon.SetNativeSize();
         imgOff.SetActive(false);
 
