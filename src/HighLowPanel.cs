@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using GoogleSheet;
-using UI;
 
 /// <summary>
 /// Dice mini-game panel: each correct high/low guess raises the reward rate, four in a row clears
