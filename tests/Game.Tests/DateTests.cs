@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Romance, the dice game, the trip puzzle, real girls and ads (jobs 10-13, 29).</summary>
+/// <summary>Romance, the dice game, the trip puzzle, real girls and ads.</summary>
 public class DateTests : SceneTest
 {
 	const int GIRL = 3;
